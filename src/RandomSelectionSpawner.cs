@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to TransitionSpawner.
+/// </summary>
+public class RandomSelectionSpawner : TransitionSpawner
+{
+}

@@ -221,7 +221,7 @@ public class CharacterSelectionManager : MonoBehaviour {
         if (heroItem.timeSentToUpgrade > 0) { //We made a record that it was in training earlier
             // With no upgrade type, the training record is cleared with -1 and the method returns
             // early, so the in-training button is left as the prefab has it.
-            if(heroItem.upgradeType == UpgradeType.undefined) { //If upgradeType is undefined, stop displaying
+            if(heroItem.upgradeType == HeroItem.UpgradeType.None) { //If upgradeType is undefined, stop displaying
                 heroItem.timeSentToUpgrade = -1;
                 return;
             }
@@ -316,7 +316,7 @@ public class CharacterSelectionManager : MonoBehaviour {
         }
 
         if (previousHero) {
-            if (currentIndex == 0) {
+            if (currentIndex <= 0) {
                 LoadCharacterPurchaseSheet(m_unownedHeroes[m_unownedHeroes.Count - 1]);
             }
             else {
@@ -325,7 +325,7 @@ public class CharacterSelectionManager : MonoBehaviour {
         }
         else {
             // If currentHero is not found, currentIndex stays -1. "Next" then loads index 0, and
-            // "previous" reads index -2.
+            // "previous" wraps to the last entry, as from index 0.
             if (currentIndex == m_unownedHeroes.Count - 1) {
                 LoadCharacterPurchaseSheet(m_unownedHeroes[0]);
             }

@@ -35,9 +35,7 @@ public class MaxDamageBuff : PermanentEffect
 
     public override bool IsBuff()
     {
-        // This reports a buff only when m_modifierAmount is negative, which is the opposite sign
-        // test from MaxHealthBuff.
-        return m_modifierAmount < 0;
+        return m_modifierAmount > 0;
     }
 
     /******************

@@ -228,11 +228,15 @@ public class MovementComponent : MonoBehaviour {
 			m_activeFrictionModifiers.Remove(priority);
 		}
 
-		// While other modifiers remain, drag keeps its current value; it is not recomputed to the
-		// new top modifier.
+		// While other modifiers remain, drag follows the new top modifier; after the last one it is
+		// restored.
 		if (m_activeFrictionModifiers.Count == 0)
 		{
 			m_rigidbody.drag = m_initialDrag;
+		}
+		else
+		{
+			m_rigidbody.drag = m_activeFrictionModifiers.Values[0][0].frictionAmount;
 		}
 	}
 }

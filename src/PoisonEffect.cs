@@ -164,8 +164,13 @@ public class PoisonEffect : PermanentEffect
         //Target back to normal scale
         if (m_scaleTarget != null)
         {
-            // The tinted materials are not restored here. Only the scale is reset.
             m_scaleTarget.localScale = m_originalScale;
+        }
+
+        // The tinted materials were white when they were taken, so they go back to white.
+        foreach (Material m in m_materials)
+        {
+            m.color = Color.white;
         }
 
         //Stop listening for the poison trigger event

@@ -16,9 +16,9 @@ public class SlimeTrailEffectSurface : EffectSurface
 	
 	void Awake()
 	{
-		Utility.GetRequiredComponent(gameObject, out m_collider);
-		Utility.GetRequiredComponent(transform.parent.gameObject, out m_movement);
-		Utility.GetRequiredComponent(transform.parent.gameObject, out m_rigidbody);
+		Utility.GetRequiredComponent(gameObject, ref m_collider);
+		Utility.GetRequiredComponent(transform.parent.gameObject, ref m_movement);
+		Utility.GetRequiredComponent(transform.parent.gameObject, ref m_rigidbody);
 	}
 
 	private void FixedUpdate()

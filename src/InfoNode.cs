@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Empty marker component.
 /// </summary>
-public class InfoNodes : MonoBehaviour {
+public class InfoNode : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {

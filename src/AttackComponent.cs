@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// Deals its base damage plus any bonus to a character of another player that its puck hits on its
+/// owner's turn.
+/// </summary>
+public class AttackComponent : MonoBehaviour
+{
+	public int m_baseDamage = 1;
+
+	private int m_bonusDamage;
+	private Character m_character = null;
+	private GameEventResponder m_responder = null;
+
+	public int damage
+	{
+		get { return m_baseDamage + m_bonusDamage; }
+	}
+
+	void Start()
+	{
+		Utility.GetRequiredComponent(gameObject, ref m_character);
+		Utility.GetRequiredComponent(gameObject, ref m_responder);
+		m_responder.StartListening(GameEventTrigger.OnCollide, OnCollide);
+	}
+
+	public void BoostBonusDamage(int amount)
+	{
+		m_bonusDamage += amount;
+	}
+
+	public void ReduceBonusDamage(int amount)
+	{
+		m_bonusDamage -= amount;
+	}
+
+	private void OnCollide(GameObject source, GameEventArgs args)
+	{
+		if (!m_character.owner.IsPlayersTurn())
+		{
+			return;
+		}
+
+		GameObject target = (GameObject)args["target"];
+		Character targetCharacter = target.GetComponent<Character>();
+		HealthComponent targetHealth = target.GetComponent<HealthComponent>();
+		if (targetCharacter == null || targetHealth == null || targetCharacter.IsAllied(m_character.owner))
+		{
+			return;
+		}
+
+		targetHealth.Damage(damage, gameObject);
+	}
+}

@@ -1,0 +1,399 @@
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Upgrade = HeroItem.UpgradeType;
+
+/// <summary>
+/// Issue 5: the hero selection screen, the character sheet, level-up notifications and training.
+/// </summary>
+public class Issue5Tests : SceneTest
+{
+	readonly InventoryManager m_inventory;
+	readonly PlayerInfo m_player;
+	readonly TrainingManager m_training;
+	readonly LevelUpNotificationSpawner m_spawner;
+	readonly HeroBalanceController m_balance;
+
+	// Every hero has these stats; level 1 is element 0. Training takes 3600 s, 600 s or 60 s.
+	static readonly int[] s_attack = { 10, 12, 15, 20, 26 };
+	static readonly int[] s_health = { 100, 110, 125, 150, 180 };
+
+	public Issue5Tests()
+	{
+		m_inventory = new GameObject("Inventory").AddComponent<InventoryManager>();
+		m_player = new GameObject("Player").AddComponent<PlayerInfo>();
+		m_balance = m_player.gameObject.AddComponent<HeroBalanceController>();
+		m_balance.m_heroes = new HeroBalanceController.HeroStats[0];
+		UpgradeBalanceController costs = m_player.gameObject.AddComponent<UpgradeBalanceController>();
+		costs.m_statsCosts = new[] { 100, 200 };
+		costs.m_activeCosts = new[] { 300 };
+		costs.m_passiveCosts = new[] { 50 };
+		EngineHost.RegisterResource("InventoryItems/Gold", EngineHost.MakePrefab("Gold").AddComponent<InventoryItem>().gameObject);
+
+		m_training = new GameObject("Training").AddComponent<TrainingManager>();
+		m_training.m_characterLevelTrainingTime = 3600;
+		m_training.m_activeLevelTrainingTime = 600;
+		m_training.m_passiveLevelTrainingTime = 60;
+		m_training.m_trainingMenu = new GameObject("TrainingMenu");
+		m_training.m_trainingMenu.SetActive(false);
+		m_training.m_instructionText = m_training.m_trainingMenu.AddComponent<TextMeshProUGUI>();
+		m_training.m_slotViews = new TrainingManager.TrainingSlotView[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject countDown = Part(m_training.m_trainingMenu, "CountDown");
+			countDown.AddComponent<TextMeshProUGUI>();
+			m_training.m_slotViews[i] = new TrainingManager.TrainingSlotView { m_portrait = Part(m_training.m_trainingMenu, "Portrait").AddComponent<Image>(), m_countDown = countDown.AddComponent<CountDownToFinishTraining>() };
+		}
+
+		GameObject notification = EngineHost.MakePrefab("LevelUp");
+		notification.AddComponent<Animator>();
+		Fill(notification.AddComponent<LevelUpNotificationManager>());
+		m_spawner = new GameObject("Spawner").AddComponent<LevelUpNotificationSpawner>();
+		m_spawner.m_levelUpNotificationPrefab = notification;
+		m_spawner.m_trainingManager = m_training;
+		m_training.m_levelUpNotificationSpawner = m_spawner;
+	}
+
+	static GameObject Part(GameObject parent, string name)
+	{
+		GameObject part = new GameObject(name);
+		part.transform.SetParent(parent.transform);
+		return part;
+	}
+
+	/// <summary>Gives each unset view field of the script a child object: a text, image, button and animator for a GameObject field.</summary>
+	static void Fill(Component script)
+	{
+		foreach (FieldInfo field in script.GetType().GetFields())
+		{
+			bool isComponent = typeof(Component).IsAssignableFrom(field.FieldType);
+			if (field.GetValue(script) != null || (!isComponent && field.FieldType != typeof(GameObject)))
+			{
+				continue;
+			}
+			GameObject part = Part(script.gameObject, field.Name);
+			if (isComponent)
+			{
+				field.SetValue(script, part.AddComponent(field.FieldType));
+				continue;
+			}
+			part.AddComponent<TextMeshProUGUI>();
+			part.AddComponent<Image>();
+			part.AddComponent<Button>();
+			part.AddComponent<Animator>();
+			field.SetValue(script, part);
+		}
+	}
+
+	static string Text(GameObject part)
+	{
+		return part.GetComponent<TextMeshProUGUI>().text;
+	}
+
+	static void Tap(GameObject button)
+	{
+		button.GetComponent<Button>().onClick.Invoke();
+	}
+
+	/// <summary>A hero's item prefab with its model; an owned hero is given and its inventory item returned.</summary>
+	HeroItem AddHero(string name, int level, bool owned = true)
+	{
+		Hero model = EngineHost.MakePrefab(name).AddComponent<Hero>();
+		model.m_name = name.ToUpper();
+		model.m_portraitImage = new Sprite { name = name };
+		HeroItem item = EngineHost.MakePrefab(name).AddComponent<HeroItem>();
+		item.m_heroPrefab = model;
+		item.m_characterLevel = level;
+		EngineHost.RegisterResource("InventoryItems/Heroes/" + name, item.gameObject);
+		m_balance.m_heroes = m_balance.m_heroes.Append(new HeroBalanceController.HeroStats { name = name, attack = s_attack, health = s_health }).ToArray();
+		if (!owned)
+		{
+			return item;
+		}
+		m_inventory.GiveItem(name, 1);
+		return m_inventory.GetItemInfo<HeroItem>(name);
+	}
+
+	string Gear(string name, int damage, int health)
+	{
+		EquipmentItem gear = EngineHost.MakePrefab(name).AddComponent<EquipmentItem>();
+		gear.m_itemDamage = damage;
+		gear.m_itemHealth = health;
+		gear.m_itemImage = new Sprite { name = name };
+		EngineHost.RegisterResource("InventoryItems/Equipment/" + name, gear.gameObject);
+		m_inventory.GiveItem(name, 1);
+		return name;
+	}
+
+	static void Train(HeroItem hero, Upgrade type, int secondsAgo)
+	{
+		hero.timeSentToUpgrade = TrainingManager.GetCurrentTimestamp() - secondsAgo;
+		hero.upgradeType = type;
+	}
+
+	/// <summary>The sheet sits two levels down, as the insufficient-gold notice goes to its grandparent.</summary>
+	CharacterSheetManager Sheet()
+	{
+		GameObject sheetObject = Part(Part(new GameObject("Canvas"), "SheetPanel"), "Sheet");
+		sheetObject.SetActive(false);
+		CharacterSheetManager sheet = sheetObject.AddComponent<CharacterSheetManager>();
+		sheet.m_trainingManager = m_training;
+		sheet.m_buyCharacterManager = new GameObject("Buy").AddComponent<BuyCharacterManager>();
+		sheet.m_buyCharacterManager.m_heroDisplayPoint = new GameObject("Display").transform;
+		Fill(sheet);
+		foreach (GameObject slot in new[] { sheet.m_item0, sheet.m_item1 })
+		{
+			for (int i = 0; i < 3; i++)
+			{
+				Part(slot, "Icon").AddComponent<Image>();
+			}
+		}
+		sheet.m_trainingTimeRemaining.AddComponent<CountDownToFinishTraining>();
+		sheet.m_upgradeLog.AddComponent<UpgradeLogManager>().m_logText = sheet.m_upgradeLog.GetComponent<TextMeshProUGUI>();
+		sheetObject.SetActive(true);
+		return sheet;
+	}
+
+	CharacterSelectionManager Selection(CharacterSheetManager sheet)
+	{
+		GameObject card = EngineHost.MakePrefab("Card");
+		card.AddComponent<Button>();
+		Part(card, "Portrait").AddComponent<Image>();
+		Part(card, "CardGradient").AddComponent<Image>();
+		CharacterSelectPanel panel = card.AddComponent<CharacterSelectPanel>();
+		Fill(panel);
+		panel.inTrainingButton.AddComponent<CountDownToFinishTraining>();
+
+		GameObject cards = new GameObject("Cards");
+		cards.SetActive(false);
+		cards.AddComponent<GridLayoutGroup>().spacing = new Vector2(10, 20);
+		cards.AddComponent<RectTransform>();
+		cards.AddComponent<ScaleForScrollRect>();
+		CharacterSelectionManager selection = cards.AddComponent<CharacterSelectionManager>();
+		selection.m_panel = card;
+		selection.m_characterSheetManager = sheet.gameObject;
+		selection.m_characterSelectionCanvas = new GameObject("SelectionCanvas");
+		selection.m_characterSheetCanvas = new GameObject("SheetCanvas");
+		selection.m_itemSheetCanvas = new GameObject("ItemCanvas");
+		selection.m_trainingMenu = new GameObject("SelectionTrainingMenu");
+		selection.m_trainingMenu.AddComponent<Animator>();
+		selection.m_trainingManager = m_training;
+		selection.m_buyCharacterManager = sheet.m_buyCharacterManager;
+		cards.SetActive(true);
+		return selection;
+	}
+
+	static CharacterSelectPanel Card(CharacterSelectionManager selection, int index)
+	{
+		return selection.transform.GetChild(index).GetComponent<CharacterSelectPanel>();
+	}
+
+	static Image Portrait(CharacterSelectPanel card)
+	{
+		return card.transform.FindChild("Portrait").GetComponent<Image>();
+	}
+
+	[Fact]
+	public void SelectionScreenShowsSortedCardsAndOpensSheets()
+	{
+		HeroItem archer = AddHero("Archer", 2);
+		archer.m_equipmentSlot0 = Gear("Cursed", 3, -500);
+		HeroItem knight = AddHero("Knight", 4);
+		Train(knight, Upgrade.CharacterLevel, 10);
+		HeroItem mage = AddHero("Mage", 1, false);
+		HeroItem rogue = AddHero("Rogue", 1, false);
+		CharacterSelectionManager selection = Selection(Sheet());
+
+		string[] order = { "Knight", "Archer", "Rogue", "Mage" };
+		Assert.Equal(4, selection.transform.childCount);
+		for (int i = 0; i < 4; i++)
+		{
+			Assert.Equal(order[i], Portrait(Card(selection, i)).sprite.name);
+		}
+		Assert.Equal(new Vector2(210, 220), selection.GetComponent<RectTransform>().sizeDelta);
+
+		CharacterSelectPanel archerCard = Card(selection, 1);
+		Assert.Equal("2", archerCard.characterLevel.text);
+		Assert.Equal("15", archerCard.characterStrength.text);
+		Assert.Equal("1", archerCard.characterHP.text);
+		Assert.False(archerCard.buyNowButton.activeSelf);
+		Assert.False(archerCard.inTrainingButton.activeSelf);
+
+		CharacterSelectPanel rogueCard = Card(selection, 2);
+		Assert.Equal((Color)new Color32(50, 50, 50, 255), Portrait(rogueCard).color);
+		Assert.True(rogueCard.buyNowButton.activeSelf);
+
+		// The knight had lost its slot: it is put back, and its card counts down to its end time.
+		GameObject inTraining = Card(selection, 0).inTrainingButton;
+		Assert.True(inTraining.activeSelf);
+		Assert.Equal(0, m_player.HeroInTraining("Knight"));
+		Assert.Equal(TrainingManager.GetTrainingEndTime("Knight", Upgrade.CharacterLevel), inTraining.GetComponent<CountDownToFinishTraining>().targetTime);
+		Tap(inTraining);
+		Assert.Equal("TrainingMenuIn", selection.m_trainingMenu.GetComponent<Animator>().currentState);
+
+		BuyCharacterManager buy = selection.m_buyCharacterManager;
+		Tap(rogueCard.buyNowButton);
+		Assert.Same(rogue, buy.activeHero);
+		selection.LoadNextUnownedHero(false);
+		Assert.Same(mage, buy.activeHero);
+		selection.LoadNextUnownedHero(false);
+		Assert.Same(rogue, buy.activeHero);
+		selection.LoadNextUnownedHero(true);
+		Assert.Same(mage, buy.activeHero);
+		selection.LoadNextUnownedHero(knight, false);
+		Assert.Same(rogue, buy.activeHero);
+		selection.LoadNextUnownedHero(knight, true);
+		Assert.Same(mage, buy.activeHero);
+		EngineHost.RunFrame();
+		Transform display = buy.m_heroDisplayPoint;
+		Assert.Equal(1, display.childCount);
+		Assert.Equal("MAGE", display.GetChild(0).GetComponent<Hero>().m_name);
+
+		Tap(archerCard.gameObject);
+		Assert.Same(archer, selection.m_characterSheetManager.GetComponent<CharacterSheetManager>().activeCharacter);
+		Assert.True(selection.m_characterSheetCanvas.activeSelf);
+		Assert.False(selection.m_characterSelectionCanvas.activeSelf);
+	}
+
+	[Fact]
+	public void CharacterSheetShowsTheHeroAndOpensTrainingOrAsksForGold()
+	{
+		HeroItem archer = AddHero("Archer", 2);
+		archer.m_equipmentSlot0 = Gear("Cursed", 3, -500);
+		archer.m_passiveAbilityLevel = 3;
+		HeroItem knight = AddHero("Knight", 4);
+		Train(knight, Upgrade.ActiveLevel, 10);
+		m_player.m_trainingSlots[0] = "Knight";
+		m_inventory.GiveItem("Gold", 250);
+		CharacterSheetManager sheet = Sheet();
+		sheet.LoadCharacterSheet("Archer");
+
+		Assert.Equal("2", Text(sheet.m_characterLevel));
+		Assert.Equal("15", Text(sheet.m_currentStrength));
+		Assert.Equal("1", Text(sheet.m_currentHealth));
+		Assert.Equal("+3", Text(sheet.m_nextLevelExtraStrength));
+		Assert.Equal("+15", Text(sheet.m_nextLevelExtraHealth));
+		Assert.Equal("200", Text(sheet.m_nextLevelUnlockCost));
+		Assert.Equal("300", Text(sheet.m_activeNextLevelCost));
+		Assert.Equal("ARCHER_ACTIVE_ABILITYDESCRIPTION", Text(sheet.m_activeText));
+		Assert.Equal("Next level: ARCHER_NEXTPASSIVE_LVL4", Text(sheet.m_passiveNextLevelDescription));
+		Assert.Equal(0.521f, sheet.m_passivePips.transform.localScale.x);
+		Image gearIcon = sheet.m_item0.transform.GetChild(2).GetComponent<Image>();
+		Assert.True(gearIcon.enabled);
+		Assert.Equal("Cursed", gearIcon.sprite.name);
+		Assert.False(sheet.m_item1.transform.GetChild(2).GetComponent<Image>().enabled);
+
+		Tap(sheet.m_activeInfoButton);
+		Assert.StartsWith("ARCHER_ACTIVE_NAME\n<b>1. ARCHER_NEXTACTIVE_LVL1</b>\n2. ARCHER_NEXTACTIVE_LVL2\n", Text(sheet.m_upgradeLog));
+		Assert.EndsWith("\n6. ARCHER_NEXTACTIVE_LVL6", Text(sheet.m_upgradeLog));
+
+		// The knight, first by level, is in training: the sheet counts down to its end.
+		sheet.LoadNextCharacter();
+		Assert.Same(knight, sheet.activeCharacter);
+		Assert.True(sheet.m_inTrainingNotification.activeSelf);
+		CountDownToFinishTraining countDown = sheet.m_trainingTimeRemaining.GetComponent<CountDownToFinishTraining>();
+		Assert.True(countDown.enabled);
+		Assert.Equal(knight.timeSentToUpgrade + 600, countDown.targetTime);
+		EngineHost.RunFrame();
+		Assert.StartsWith("00:09:", Text(sheet.m_trainingTimeRemaining));
+		sheet.LoadPreviousCharacter();
+		Assert.Same(archer, sheet.activeCharacter);
+
+		Tap(sheet.m_levelUpButton);
+		Assert.Equal("TrainingMenuIn", sheet.m_trainingScreen.GetComponent<Animator>().currentState);
+		Assert.Equal(Upgrade.CharacterLevel, m_training.upgradeType);
+		Assert.True(m_training.m_trainingMenu.activeSelf);
+		Assert.Equal("Train to raise your hero's level.", m_training.m_instructionText.text);
+		Assert.Equal("Knight", m_training.m_slotViews[0].m_portrait.sprite.name);
+		Assert.Equal(knight.timeSentToUpgrade + 600, m_training.m_slotViews[0].m_countDown.targetTime);
+		Assert.False(m_training.m_slotViews[1].m_portrait.enabled);
+		Assert.False(m_training.m_slotViews[1].m_countDown.gameObject.activeSelf);
+
+		// The active ability costs 300 of the 250 gold.
+		Transform canvas = sheet.transform.parent.parent;
+		Tap(sheet.m_activeAbilityButton);
+		Assert.Equal(2, canvas.childCount);
+		Assert.Equal(Upgrade.CharacterLevel, m_training.upgradeType);
+	}
+
+	[Fact]
+	public void FinishedTrainingsAreCompletedAndShownOneAtATime()
+	{
+		HeroItem archer = AddHero("Archer", 2);
+		archer.m_equipmentSlot0 = Gear("Sword", 2, 5);
+		Train(archer, Upgrade.CharacterLevel, 3601);
+		HeroItem knight = AddHero("Knight", 4);
+		knight.m_passiveAbilityLevel = 2;
+		Train(knight, Upgrade.PassiveLevel, 61);
+		m_player.m_trainingSlots[0] = "Archer";
+		m_player.m_trainingSlots[2] = "Knight";
+
+		EngineHost.RunFrame();
+		Assert.Equal(3, archer.heroLevel);
+		Assert.Equal(0, archer.timeSentToUpgrade);
+		Assert.Equal(Upgrade.None, archer.upgradeType);
+		Assert.Null(m_player.m_trainingSlots[0]);
+		LevelUpNotificationManager first = m_spawner.GetComponentInChildren<LevelUpNotificationManager>();
+		Assert.Equal("3", first.m_currentLevel.Text);
+		Assert.Equal("130", first.m_currentHP.Text);
+		Assert.Equal("+15", first.m_nextHP.Text);
+		Assert.Equal("17", first.m_currentStrength.Text);
+		Assert.Equal("+3", first.m_nextStrength.Text);
+		Assert.Equal("LevelUpNotificationIn", first.GetComponent<Animator>().currentState);
+
+		// The knight's training waits until the first notification is dismissed.
+		EngineHost.RunFrame();
+		Assert.Equal(1, m_spawner.transform.childCount);
+		Assert.Equal(2, knight.passiveAbilityLevel);
+		first.UpdateTrainingManager();
+		Assert.Equal(2, m_spawner.transform.childCount);
+		Assert.Equal(3, knight.passiveAbilityLevel);
+		LevelUpNotificationManager second = m_spawner.transform.GetChild(1).GetComponent<LevelUpNotificationManager>();
+		Assert.True(second.m_abilityLevelContainer.activeSelf);
+		Assert.Equal("PASSIVE ABILITY:\nKNIGHT_PASSIVE_NAME", second.m_abilityName.Text);
+		Assert.Equal("KNIGHT_NEXTPASSIVE_LVL3", second.m_abilityUpgradeDescription.Text);
+	}
+
+	[Fact]
+	public void TrainingEndsAtTheSendTimePlusTheTimeForItsType()
+	{
+		AddHero("Archer", 1).timeSentToUpgrade = 1000;
+		Assert.Equal(4600, TrainingManager.GetTrainingEndTime("Archer", Upgrade.CharacterLevel));
+		Assert.Equal(1600, TrainingManager.GetTrainingEndTime("Archer", Upgrade.ActiveLevel));
+		Assert.Equal(1060, TrainingManager.GetTrainingEndTime("Archer", Upgrade.PassiveLevel));
+		Assert.InRange(System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - TrainingManager.GetCurrentTimestamp(), 0, 1);
+
+		// A countdown past its end shows zero.
+		GameObject countDown = new GameObject("CountDown");
+		countDown.AddComponent<TextMeshProUGUI>();
+		countDown.AddComponent<CountDownToFinishTraining>().targetTime = 1000;
+		EngineHost.RunFrame();
+		Assert.Equal("00:00:00", countDown.GetComponent<TextMeshProUGUI>().text);
+	}
+
+	[Fact]
+	public void AHeroIsPutQuietlyInTheFirstFreeSlotOnlyOnce()
+	{
+		HeroItem archer = AddHero("Archer", 1);
+		HeroItem knight = AddHero("Knight", 1);
+		HeroItem rogue = AddHero("Rogue", 1);
+		archer.timeSentToUpgrade = 1000;
+		m_inventory.GiveItem("Gold", 500);
+		m_player.m_trainingSlots = new[] { "Mage", "", null };
+
+		m_training.AttemptToAddToSlotDiscreetly(Upgrade.ActiveLevel, archer);
+		m_training.AttemptToAddToSlotDiscreetly(Upgrade.PassiveLevel, archer);
+		m_training.AttemptToAddToSlotDiscreetly(Upgrade.PassiveLevel, knight);
+		m_training.AttemptToAddToSlotDiscreetly(Upgrade.CharacterLevel, rogue);
+
+		Assert.Equal(new[] { "Mage", "Archer", "Knight" }, m_player.m_trainingSlots);
+		Assert.Equal(Upgrade.ActiveLevel, archer.upgradeType);
+		Assert.Equal(Upgrade.PassiveLevel, knight.upgradeType);
+		Assert.Equal(Upgrade.None, rogue.upgradeType);
+		Assert.Equal(1000, archer.timeSentToUpgrade);
+		Assert.Equal(500, m_inventory.GetItemCount("Gold"));
+		Assert.False(m_training.m_trainingMenu.activeSelf);
+	}
+}

@@ -1,0 +1,117 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Issue 6: menu scene preloading and the store panel.
+/// </summary>
+public class Issue6Tests : SceneTest
+{
+	/// <summary>Counts how often its object is shown.</summary>
+	class ShowCounter : MonoBehaviour
+	{
+		public int m_shown;
+
+		void OnEnable()
+		{
+			m_shown++;
+		}
+	}
+
+	/// <summary>A menu scene's root, made in that scene and left inactive so it registers when the test activates it.</summary>
+	static MenuPreloadChild MakeMenuScene(string sceneName)
+	{
+		SceneManager.LoadScene(sceneName);
+		var root = new GameObject(sceneName);
+		root.SetActive(false);
+		var contents = new GameObject(sceneName + "Contents");
+		contents.transform.parent = root.transform;
+		var child = root.AddComponent<MenuPreloadChild>();
+		child.m_sceneContents = contents;
+		return child;
+	}
+
+	[Fact]
+	public void PreloadedMenuScenesAreShownOneAtATime()
+	{
+		new GameObject("Preloader").AddComponent<MenuPreloadManager>();
+		MenuPreloadChild shop = MakeMenuScene("Shop");
+		MenuPreloadChild menu = MakeMenuScene("MainMenu");
+
+		shop.gameObject.SetActive(true);
+		menu.gameObject.SetActive(true);
+		Assert.False(shop.m_sceneContents.activeSelf);
+		Assert.True(menu.m_sceneContents.activeSelf);
+		Assert.Same(menu, MenuPreloadManager.Get().activeScene);
+
+		menu.GoToScene("Shop");
+		Assert.False(menu.m_sceneContents.activeSelf);
+		Assert.True(shop.m_sceneContents.activeSelf);
+		Assert.Equal("Shop", SceneManager.GetActiveScene().name);
+
+		shop.GoToScene("Room1");
+		Assert.Equal("Room1", SceneManager.GetActiveScene().name);
+		Assert.True(shop.m_sceneContents.activeSelf);
+	}
+
+	[Fact]
+	public void WithoutPreloaderASceneLoadsDirectly()
+	{
+		MenuPreloadChild menu = MakeMenuScene("MainMenu");
+		menu.gameObject.SetActive(true);
+
+		menu.GoToScene("Shop");
+
+		Assert.Equal("Shop", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void StorePanelShowsItsProductAndBuysUnpaid()
+	{
+		var icon = new Sprite();
+		var store = new GameObject("Store").AddComponent<IAPStoreManager>();
+		var product = new IAPStoreManager.Product();
+		product.m_productId = "gems";
+		product.m_icon = icon;
+		product.m_price = "$0.99";
+		store.m_products = new[] { product };
+
+		var overlayManager = new GameObject("OverlayManager").AddComponent<WaitForActionOverlay>();
+		overlayManager.m_overlay = new GameObject("Overlay");
+		overlayManager.m_overlay.SetActive(false);
+		var shown = overlayManager.m_overlay.AddComponent<ShowCounter>();
+
+		var panel = new GameObject("Panel").AddComponent<IAPStorePanel>();
+		panel.m_productId = "gems";
+		var iconObject = new GameObject("Icon");
+		iconObject.transform.parent = panel.transform;
+		var image = iconObject.AddComponent<Image>();
+		iconObject.AddComponent<IAPIcon>();
+		var labelObject = new GameObject("Price");
+		labelObject.transform.parent = panel.transform;
+		var label = labelObject.AddComponent<SuperTextMesh>();
+		labelObject.AddComponent<IAPPriceLabel>();
+		EngineHost.RunFrame();
+
+		Assert.Same(icon, image.sprite);
+		Assert.Equal("$0.99", label.Text);
+
+		panel.Buy();
+		Assert.Equal(1, shown.m_shown);
+		Assert.False(overlayManager.m_overlay.activeSelf);
+
+		bool? answer = null;
+		store.BuyProduct("gems", paid => answer = paid);
+		Assert.False(answer);
+	}
+
+	[Fact]
+	public void StorePanelWithoutProductIdLogsIt()
+	{
+		new GameObject("Panel").AddComponent<IAPStorePanel>();
+		EngineHost.RunFrame();
+
+		Assert.Contains("IAPStorePanel does not have a productId set", Debug.errors);
+	}
+}

@@ -1,0 +1,369 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Small builders for the room's tests.</summary>
+static class Issue7Scene
+{
+	/// <summary>A game with a human and an enemy player, plus the audio and the camera rig a death needs.</summary>
+	public static Game MakeGame()
+	{
+		var audio = new GameObject("Audio");
+		audio.AddComponent<AudioSource>();
+		audio.AddComponent<AudioManager>();
+		var rig = new GameObject("CameraRig");
+		rig.AddComponent<CameraAnimations>();
+		Child(rig, "Camera").AddComponent<Camera>();
+		Game game = new GameObject("Game").AddComponent<Game>();
+		game.m_humanPlayer = new GameObject("Human").AddComponent<Player>();
+		game.m_enemyPlayer = new GameObject("Enemy").AddComponent<Player>();
+		game.m_isCombatTextEnabled = false;
+		return game;
+	}
+
+	/// <summary>A puck owned by the player, with 10 health unless told otherwise.</summary>
+	public static HealthComponent MakeCharacter(Player owner, int health = 10)
+	{
+		var go = new GameObject("Character");
+		go.AddComponent<GameEventResponder>();
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<MovementComponent>();
+		go.AddComponent<Character>().m_owner = owner;
+		Child(go, "Info").AddComponent<InfoNode>();
+		HealthComponent hp = go.AddComponent<HealthComponent>();
+		hp.m_maxHealth = health;
+		return hp;
+	}
+
+	public static GameObject Child(GameObject parent, string name)
+	{
+		var child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+
+	public static List<GameEventTrigger> Record(params GameEventTrigger[] triggers)
+	{
+		var heard = new List<GameEventTrigger>();
+		foreach (GameEventTrigger trigger in triggers)
+		{
+			GameEventBroadcaster.StartListening(trigger, (sender, args) => heard.Add(trigger));
+		}
+		return heard;
+	}
+
+	public static AnimationQueue.QueuedAnimation[] Anim(string state, float duration)
+	{
+		return new[] { new AnimationQueue.QueuedAnimation { stateName = state, duration = duration } };
+	}
+
+	public static void Hit(Component target, GameObject other)
+	{
+		target.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(other, Vector2.zero));
+	}
+}
+
+/// <summary>Issue 7: health, turns, per-turn physics, the room and its chests.</summary>
+public class Issue7Tests : SceneTest
+{
+	[Fact]
+	public void Damage_AppliesReductionsImmunityHealCapRedirectionAndLethalKill()
+	{
+		Game game = Issue7Scene.MakeGame();
+		HealthComponent target = Issue7Scene.MakeCharacter(game.enemyPlayer);
+		HealthComponent other = Issue7Scene.MakeCharacter(game.enemyPlayer);
+		target.m_damageReductionPerecent = 0.25f;
+		target.m_damageSubtraction = 2;
+		EngineHost.RunFrame();
+		var heard = Issue7Scene.Record(GameEventTrigger.OnDeath);
+
+		Assert.False(target.Damage(10, null));
+		Assert.Equal(4, target.currentHealth);
+		Assert.False(target.Damage(10, null));
+		Assert.Equal(4, target.currentHealth);
+		target.Heal(100);
+		Assert.Equal(10, target.currentHealth);
+
+		EngineHost.RunFrames(10);
+		other.AddDamageRedirection(target);
+		Assert.True(other.Damage(20, null));
+		Assert.Equal(10, other.currentHealth);
+		Assert.Equal(new[] { GameEventTrigger.OnDeath }, heard);
+		EngineHost.RunFrame();
+		Assert.True(target == null);
+		Assert.Equal(new[] { other.GetComponent<Character>() }, game.enemyPlayer.characters);
+	}
+
+	[Fact]
+	public void CombatText_AddsUpTheDamage_AndGoesAfterTheKillingBlow()
+	{
+		Game game = Issue7Scene.MakeGame();
+		game.m_isCombatTextEnabled = true;
+		GameObject prefab = EngineHost.MakePrefab("CombatText");
+		TextMesh textMesh = prefab.AddComponent<TextMesh>();
+		prefab.AddComponent<CombatTextAdditive>().m_text = textMesh;
+		EngineHost.RegisterResource("CombatText", prefab);
+		HealthComponent hp = Issue7Scene.MakeCharacter(game.enemyPlayer);
+		Issue7Scene.MakeCharacter(game.enemyPlayer);
+		EngineHost.RunFrame();
+
+		hp.Damage(3, null, false);
+		hp.Damage(4, null, false);
+		CombatTextAdditive text = hp.GetComponentInChildren<CombatTextAdditive>();
+		Assert.Equal("-7", text.m_text.text);
+		Assert.Same(hp.gameObject, text.parentCharacter);
+
+		hp.Damage(5, null, false);
+		EngineHost.RunFrames(10);
+		Assert.Equal("-12", text.m_text.text);
+		EngineHost.RunFrames(50);
+		Assert.True(text == null);
+	}
+
+	[Fact]
+	public void LastPuckStopping_EndsTheTurn_AndTheEnemyTurnEndsWhenNothingMoves()
+	{
+		Game game = Issue7Scene.MakeGame();
+		HealthComponent hero = Issue7Scene.MakeCharacter(game.humanPlayer);
+		Issue7Scene.MakeCharacter(game.enemyPlayer);
+		EngineHost.RunFrame();
+		Assert.Same(game.humanPlayer, game.currentPlayer);
+		var heard = Issue7Scene.Record(GameEventTrigger.OnStartMoving, GameEventTrigger.OnStopMoving,
+			GameEventTrigger.OnPucksStopped, GameEventTrigger.OnTurnEnd, GameEventTrigger.OnStartTurn);
+
+		Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
+		body.drag = 20f;
+		body.velocity = new Vector2(5f, 0f);
+		EngineHost.RunFrames(30);
+
+		var turn = new[] { GameEventTrigger.OnPucksStopped, GameEventTrigger.OnTurnEnd, GameEventTrigger.OnStartTurn };
+		var expected = new List<GameEventTrigger> { GameEventTrigger.OnStartMoving, GameEventTrigger.OnStopMoving };
+		expected.AddRange(turn);
+		expected.AddRange(turn);
+		Assert.Equal(expected, heard);
+		Assert.Same(game.humanPlayer, game.currentPlayer);
+	}
+
+	[Fact]
+	public void FrictionModifiers_TheLowestPriorityNumberSetsTheDrag()
+	{
+		Game game = Issue7Scene.MakeGame();
+		HealthComponent hero = Issue7Scene.MakeCharacter(game.humanPlayer);
+		Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
+		body.drag = 1f;
+		EngineHost.RunFrame();
+		var movement = hero.GetComponent<MovementComponent>();
+		var ice = new GameObject("Ice").AddComponent<FrictionModifierEffect>();
+		ice.m_priority = 2;
+		ice.m_frictionAmount = 5f;
+		var mud = new GameObject("Mud").AddComponent<FrictionModifierEffect>();
+		mud.m_priority = 1;
+		mud.m_frictionAmount = 9f;
+
+		movement.AddActiveFrictionModifier(ice);
+		Assert.Equal(5f, body.drag);
+		movement.AddActiveFrictionModifier(mud);
+		Assert.Equal(9f, body.drag);
+		movement.RemoveActiveFrictionModifier(mud);
+		Assert.Equal(5f, body.drag);
+		movement.RemoveActiveFrictionModifier(ice);
+		Assert.Equal(1f, body.drag);
+	}
+
+	[Fact]
+	public void PuckHit_DealsBasePlusBonusToOtherPlayers_OnlyOnItsOwnersTurn()
+	{
+		Game game = Issue7Scene.MakeGame();
+		HealthComponent hero = Issue7Scene.MakeCharacter(game.humanPlayer);
+		HealthComponent ally = Issue7Scene.MakeCharacter(game.humanPlayer);
+		HealthComponent enemy = Issue7Scene.MakeCharacter(game.enemyPlayer, 20);
+		AttackComponent attack = hero.gameObject.AddComponent<AttackComponent>();
+		attack.m_baseDamage = 2;
+		EngineHost.RunFrame();
+
+		attack.BoostBonusDamage(3);
+		Issue7Scene.Hit(hero, enemy.gameObject);
+		Issue7Scene.Hit(hero, ally.gameObject);
+		Assert.Equal(15, enemy.currentHealth);
+		Assert.Equal(10, ally.currentHealth);
+
+		EngineHost.RunFrames(10);
+		attack.ReduceBonusDamage(3);
+		Issue7Scene.Hit(hero, enemy.gameObject);
+		Assert.Equal(13, enemy.currentHealth);
+
+		EngineHost.RunFrames(10);
+		game.RegisterCheckForEndOfTurn();
+		EngineHost.RunFrame();
+		Assert.Same(game.enemyPlayer, game.currentPlayer);
+		Issue7Scene.Hit(hero, enemy.gameObject);
+		Assert.Equal(13, enemy.currentHealth);
+	}
+
+	[Fact]
+	public void PhysicsOverride_SwitchesItsValuesWithTheTurn()
+	{
+		Game game = Issue7Scene.MakeGame();
+		var go = new GameObject("Puck");
+		go.AddComponent<BoxCollider2D>().sharedMaterial = new PhysicsMaterial2D();
+		Rigidbody2D body = go.AddComponent<Rigidbody2D>();
+		go.AddComponent<Character>().m_owner = game.humanPlayer;
+		var physics = go.AddComponent<PhysicsOverrideComponent>();
+		physics.m_mass = 2f;
+		physics.m_bounce = 0.5f;
+		physics.m_drag = 3f;
+		physics.m_offTurnMass = 8f;
+		physics.m_offTurnBounce = 0.1f;
+		physics.m_offTurnDrag = 6f;
+		EngineHost.RunFrame();
+
+		PhysicsMaterial2D material = go.GetComponent<Collider2D>().sharedMaterial;
+		Assert.Equal((2f, 3f, 0.5f), (body.mass, body.drag, material.bounciness));
+		game.RegisterCheckForEndOfTurn();
+		EngineHost.RunFrame();
+		Assert.Equal((8f, 6f, 0.1f), (body.mass, body.drag, material.bounciness));
+		Assert.False(body.useAutoMass);
+	}
+
+	[Fact]
+	public void Room_FreezesBodiesFromTheLastSpawnUntilTheGameStarts_CountsEnemiesAndRewardsGold()
+	{
+		Game game = Issue7Scene.MakeGame();
+		new GameObject("Balance").AddComponent<RoomBalanceController>().m_baseGold = 50;
+		GameObject heroPrefab = EngineHost.MakePrefab("Knight");
+		heroPrefab.AddComponent<LeveledAbilityList>();
+		heroPrefab.AddComponent<LeveledAbilityList>().m_abilityType = AbilityComponent.AbilityType.Passive;
+		heroPrefab.AddComponent<Character>();
+		Hero hero = heroPrefab.AddComponent<Hero>();
+
+		var roomGo = new GameObject("Room");
+		var spawn = Issue7Scene.Child(roomGo, "Spawn").AddComponent<HeroSpawnPoint>();
+		spawn.m_party = game.humanPlayer.gameObject.AddComponent<HeroParty>();
+		spawn.m_heroPrefab = hero;
+		spawn.m_activeLevelOverride = 1;
+		spawn.m_passiveLevelOverride = 1;
+		spawn.m_startReady = false;
+		GameObject slime = Issue7Scene.Child(roomGo, "Slime");
+		slime.AddComponent<Enemy>();
+		Rigidbody2D slimeBody = slime.AddComponent<Rigidbody2D>();
+		Rigidbody2D wallBody = Issue7Scene.Child(roomGo, "Wall").AddComponent<Rigidbody2D>();
+		wallBody.isKinematic = true;
+		bool frozenAtStart = false;
+		GameEventBroadcaster.StartListening(GameEventTrigger.OnStartGame, (s, a) => frozenAtStart = slimeBody.isKinematic);
+		Room room = roomGo.AddComponent<Room>();
+		EngineHost.RunFrame();
+
+		Assert.True(frozenAtStart);
+		Assert.False(slimeBody.isKinematic);
+		Assert.True(wallBody.isKinematic);
+		Assert.Equal(1, room.numberOfEnemies);
+		Character knight = Assert.Single(game.humanPlayer.characters);
+		Assert.True(knight.isExhausted);
+		game.RegisterCheckForEndOfTurn();
+		EngineHost.RunFrame();
+		Assert.False(knight.isExhausted);
+
+		Room.RoomReward reward = Assert.Single(room.GenerateRewards());
+		Assert.Equal(("Gold", 50), (reward.rewardId, reward.amount));
+	}
+
+	[Fact]
+	public void RestartRoom_StopsPhysics_AndPlaysTheFlipBoardToItsFinishedEvent()
+	{
+		new GameObject("GameSparks").AddComponent<GameSparksManager>();
+		var roomGo = new GameObject("Room");
+		GameObject crate = Issue7Scene.Child(roomGo, "Crate");
+		Rigidbody2D body = crate.AddComponent<Rigidbody2D>();
+		Collider2D collider = crate.AddComponent<BoxCollider2D>();
+		GameObject flip = Issue7Scene.Child(roomGo, "QueueFlipBoard");
+		Animator animator = flip.AddComponent<Animator>();
+		var queue = flip.AddComponent<AnimationQueue>();
+		queue.m_playOnStart = false;
+		queue.m_destroyWhenDone = false;
+		queue.m_animations = Issue7Scene.Anim("Flip", 0.1f);
+		bool restarted = false;
+		queue.m_onFinished.AddListener(() => restarted = true);
+		Room room = roomGo.AddComponent<Room>();
+		EngineHost.RunFrame();
+
+		room.RestartRoom();
+		Assert.True(body.isKinematic);
+		Assert.False(collider.enabled);
+		Assert.Equal("Flip", animator.currentState);
+		Assert.False(restarted);
+		EngineHost.RunFrames(10);
+		Assert.True(restarted);
+	}
+
+	private static void MakeInventory()
+	{
+		GameObject chest = EngineHost.MakePrefab("Chest");
+		chest.AddComponent<CollectableItem>();
+		GameObject gold = EngineHost.MakePrefab("Gold");
+		gold.AddComponent<InventoryItem>();
+		EngineHost.RegisterResource("InventoryItems/Chest", chest);
+		EngineHost.RegisterResource("InventoryItems/Gold", gold);
+		new GameObject("Inventory").AddComponent<InventoryManager>();
+		var info = new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
+		info.m_currentRoom = 2;
+		info.m_unlockedRooms = 2;
+	}
+
+	private static HealthComponent MakeChest(int id)
+	{
+		var go = new GameObject("ChestInRoom");
+		go.AddComponent<GameEventResponder>();
+		Issue7Scene.Child(go, "Info").AddComponent<InfoNode>();
+		HealthComponent hp = go.AddComponent<HealthComponent>();
+		hp.m_maxHealth = 1;
+		go.AddComponent<InGameChests>().m_chestId = id;
+		return hp;
+	}
+
+	[Fact]
+	public void Chest_HoldsOffVictoryUntilKilled_ThenChestRewardsAndRoomAreRecorded()
+	{
+		Game game = Issue7Scene.MakeGame();
+		MakeInventory();
+		Room room = new GameObject("Room").AddComponent<Room>();
+		room.m_rewards = new[] { new Room.RoomReward { rewardId = "Gold", minAmount = 5, maxAmount = 5 } };
+		HealthComponent enemy = Issue7Scene.MakeCharacter(game.enemyPlayer);
+		HealthComponent chest = MakeChest(7);
+		EngineHost.RunFrame();
+
+		enemy.Kill();
+		EngineHost.RunFrame();
+		Assert.Equal(Game.EResult.Active, game.result);
+		chest.Damage(1, null);
+		EngineHost.RunFrame();
+
+		Assert.Equal(Game.EResult.Victory, game.result);
+		var chestItem = (CollectableItem)InventoryManager.Get().GetItem("Chest");
+		Assert.Equal(1, chestItem.currentAmount);
+		Assert.True(chestItem.HasCollected(7));
+		Assert.Equal(5, InventoryManager.Get().GetItemCount("Gold"));
+		Assert.Equal(3, PlayerInfo.Get().unlockedRooms);
+		Assert.True(PlayerInfo.Get().hasCompletedLevelSinceOpen);
+	}
+
+	[Fact]
+	public void Chest_CollectedIdGoesAtStart_DefeatReleasesTheBlocker_AndTheDeathFreezesTime()
+	{
+		Game game = Issue7Scene.MakeGame();
+		MakeInventory();
+		InventoryManager.Get().GiveItem("Chest", 1);
+		((CollectableItem)InventoryManager.Get().GetItem("Chest")).CollectItem(3);
+		HealthComponent collected = MakeChest(3);
+		MakeChest(4);
+		HealthComponent hero = Issue7Scene.MakeCharacter(game.humanPlayer);
+		EngineHost.RunFrame();
+		Assert.True(collected == null);
+
+		hero.Kill();
+		Assert.Equal(Game.EResult.Defeat, game.result);
+		Assert.Equal(0f, Time.timeScale);
+		EngineHost.RunFrames(20);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(Vector3.zero, Camera.main.transform.parent.localPosition);
+	}
+}

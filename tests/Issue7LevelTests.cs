@@ -1,11 +1,19 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Issue7Scene;
+using static OnHitSwitch.SwitchTypes;
+using static ShootProjectileDirect.ShootProjectileType;
 
 /// <summary>Issue 7: the room's pieces (walls, hole, switches, shooter, cog, edge circle, fling).</summary>
-public class Issue7LevelTests : SceneTest
+public class Issue7LevelTests : SceneTest, System.IDisposable
 {
 	private int m_switchHits;
+
+	public void Dispose()
+	{
+		Assert.Empty(Debug.errors);
+	}
 
 	private static void AssertNear(Vector2 expected, Vector2 actual)
 	{
@@ -16,8 +24,8 @@ public class Issue7LevelTests : SceneTest
 	[Fact]
 	public void HealthWall_DamagesOrHealsByAmountOrPercent_PushesBack_AndSkipsExcluded()
 	{
-		Game game = Issue7Scene.MakeGame();
-		HealthComponent target = Issue7Scene.MakeCharacter(game.enemyPlayer);
+		Game game = MakeGame();
+		HealthComponent target = MakeCharacter(game.enemyPlayer);
 		target.transform.position = new Vector3(1f, 0f, 0f);
 		Rigidbody2D body = target.GetComponent<Rigidbody2D>();
 		body.drag = 1f;
@@ -29,7 +37,7 @@ public class Issue7LevelTests : SceneTest
 		wall.m_pushBackForce = 3f;
 		EngineHost.RunFrame();
 
-		Issue7Scene.Hit(wall, target.gameObject);
+		Hit(wall, target.gameObject);
 		Assert.Equal(7, target.currentHealth);
 		AssertNear(new Vector2(3f, 0f), body.velocity);
 
@@ -37,27 +45,26 @@ public class Issue7LevelTests : SceneTest
 		wall.m_wallType = HealthWalls.WallType.Healing;
 		wall.m_damageType = HealthWalls.AmountType.PercentageDamage;
 		wall.m_percentageDamage = 0.25f;
-		Issue7Scene.Hit(wall, target.gameObject);
+		Hit(wall, target.gameObject);
 		Assert.Equal(10, target.currentHealth);
 
 		EngineHost.RunFrames(10);
 		wall.m_wallType = HealthWalls.WallType.Damage;
-		Issue7Scene.Hit(wall, target.gameObject);
-		Assert.Equal(7, target.currentHealth);
-
-		EngineHost.RunFrames(10);
 		target.gameObject.AddComponent<Enemy>();
 		wall.m_affectEnemies = false;
-		Issue7Scene.Hit(wall, target.gameObject);
+		Hit(wall, target.gameObject);
+		Assert.Equal(10, target.currentHealth);
+		wall.m_affectEnemies = true;
+		Hit(wall, target.gameObject);
 		Assert.Equal(7, target.currentHealth);
 	}
 
 	[Fact]
 	public void KillHole_KillsTurnsSolid_AndResetsOnTurnEnd()
 	{
-		Game game = Issue7Scene.MakeGame();
-		HealthComponent victim = Issue7Scene.MakeCharacter(game.enemyPlayer);
-		Issue7Scene.MakeCharacter(game.enemyPlayer);
+		Game game = MakeGame();
+		HealthComponent victim = MakeCharacter(game.enemyPlayer);
+		MakeCharacter(game.enemyPlayer);
 		Collider2D victimCollider = victim.gameObject.AddComponent<CircleCollider2D>();
 		var holeGo = new GameObject("Hole");
 		Collider2D trigger = holeGo.AddComponent<CircleCollider2D>();
@@ -87,7 +94,7 @@ public class Issue7LevelTests : SceneTest
 		GameObject prefab = EngineHost.MakePrefab(state);
 		prefab.AddComponent<Animator>();
 		var queue = prefab.AddComponent<AnimationQueue>();
-		queue.m_animations = Issue7Scene.Anim(state, 0.1f);
+		queue.m_animations = Anim(state, 0.1f);
 		queue.m_hideParentWhenDone = hideParent;
 		return prefab;
 	}
@@ -104,56 +111,42 @@ public class Issue7LevelTests : SceneTest
 	}
 
 	[Fact]
-	public void ToggleSwitch_HidesThenShowsItsTarget_IgnoringHitsWhileAnimating()
+	public void Switches_FireTheirEvent_ToggleHidesAndShowsItsTarget_OnceTypesStopAfterOneHit()
 	{
+		var ball = new GameObject("Ball");
 		var gate = new GameObject("Gate");
-		var ball = new GameObject("Ball");
-		OnHitSwitch toggle = MakeSwitch(OnHitSwitch.SwitchTypes.Toggle, gate);
-		EngineHost.RunFrame();
-
-		Issue7Scene.Hit(toggle, ball);
-		Issue7Scene.Hit(toggle, ball);
-		Assert.Equal(1, gate.transform.childCount);
-		EngineHost.RunFrames(10);
-		Assert.False(gate.activeSelf);
-		Assert.Equal(0, gate.transform.childCount);
-
-		Issue7Scene.Hit(toggle, ball);
-		Assert.True(gate.activeSelf);
-		EngineHost.RunFrames(10);
-		Assert.True(gate.activeSelf);
-		Assert.Equal(0, gate.transform.childCount);
-		Assert.Equal(3, m_switchHits);
-	}
-
-	[Fact]
-	public void OnceAndEventSwitches_FireTheirEvent_AndOnceSwitchesStopAfterTheFirstHit()
-	{
-		var ball = new GameObject("Ball");
 		var door = new GameObject("Door");
 		var lamp = new GameObject("Lamp");
-		OnHitSwitch once = MakeSwitch(OnHitSwitch.SwitchTypes.OnceOnly, door);
-		OnHitSwitch always = MakeSwitch(OnHitSwitch.SwitchTypes.EventAlways, lamp);
-		OnHitSwitch eventOnce = MakeSwitch(OnHitSwitch.SwitchTypes.EventOnce, new GameObject("Bell"));
+		OnHitSwitch toggle = MakeSwitch(Toggle, gate);
+		OnHitSwitch once = MakeSwitch(OnceOnly, door);
+		OnHitSwitch always = MakeSwitch(EventAlways, lamp);
+		OnHitSwitch eventOnce = MakeSwitch(EventOnce, new GameObject("Bell"));
 		EngineHost.RunFrame();
 
-		Issue7Scene.Hit(once, ball);
-		Issue7Scene.Hit(always, ball);
-		Issue7Scene.Hit(always, ball);
-		Issue7Scene.Hit(eventOnce, ball);
+		// The second toggle hit comes while the hide animation plays, so only the event fires.
+		Hit(toggle, ball);
+		Hit(toggle, ball);
+		Hit(once, ball);
+		Hit(always, ball);
+		Hit(always, ball);
+		Hit(eventOnce, ball);
+		Assert.Equal(1, gate.transform.childCount);
 		EngineHost.RunFrames(10);
-		Assert.False(door.activeSelf);
-		Assert.True(lamp.activeSelf);
-		Assert.Equal(0, lamp.transform.childCount);
+		Assert.False(gate.activeSelf || door.activeSelf);
+		Assert.True(lamp.activeSelf && lamp.transform.childCount == 0);
 		Assert.True(once == null && eventOnce == null);
+		Assert.Equal(0, gate.transform.childCount);
 
-		once.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(ball, Vector2.zero));
-		Assert.Equal(4, m_switchHits);
+		Hit(toggle, ball);
+		Hit(once, ball);
+		EngineHost.RunFrames(10);
+		Assert.True(gate.activeSelf && gate.transform.childCount == 0);
+		Assert.Equal(7, m_switchHits);
 	}
 
 	private static ShootProjectileDirect MakeShooter(ShootProjectileDirect.ShootProjectileType type)
 	{
-		GameObject turret = Issue7Scene.Child(new GameObject("Level"), "Turret");
+		GameObject turret = Child(new GameObject("Level"), "Turret");
 		GameObject dart = EngineHost.MakePrefab("Dart");
 		dart.AddComponent<Rigidbody2D>();
 		dart.AddComponent<Spawnable>();
@@ -162,7 +155,7 @@ public class Issue7LevelTests : SceneTest
 		ranged.m_projectileSpeed = 10f;
 		GameObject charge = EngineHost.MakePrefab("Charge");
 		charge.AddComponent<Animator>();
-		charge.AddComponent<AnimationQueue>().m_animations = Issue7Scene.Anim("Charge", 0.02f);
+		charge.AddComponent<AnimationQueue>().m_animations = Anim("Charge", 0.02f);
 		var shooter = turret.AddComponent<ShootProjectileDirect>();
 		shooter.projectileType = type;
 		shooter.m_chargeUpVisual = charge;
@@ -180,14 +173,14 @@ public class Issue7LevelTests : SceneTest
 	[Fact]
 	public void Shooter_FiresEachPatternAfterTheChargeUp_OnlyWhileTheGameIsActive()
 	{
-		Game game = Issue7Scene.MakeGame();
-		ShootProjectileDirect circle = MakeShooter(ShootProjectileDirect.ShootProjectileType.RotateAroundACircle);
+		Game game = MakeGame();
+		ShootProjectileDirect circle = MakeShooter(RotateAroundACircle);
 		circle.m_numberOfProjectiles = 3;
 		circle.m_angleIncrease = 90f;
-		ShootProjectileDirect aimed = MakeShooter(ShootProjectileDirect.ShootProjectileType.ShootAtTargets);
+		ShootProjectileDirect aimed = MakeShooter(ShootAtTargets);
 		aimed.m_target = new[] { new GameObject("Target") };
 		aimed.m_target[0].transform.position = new Vector3(0f, 5f, 0f);
-		ShootProjectileDirect random = MakeShooter(ShootProjectileDirect.ShootProjectileType.RandomDirection);
+		ShootProjectileDirect random = MakeShooter(RandomDirection);
 		EngineHost.RunFrame();
 
 		circle.FireProjectile();
@@ -214,7 +207,7 @@ public class Issue7LevelTests : SceneTest
 	public void Cog_SpinsWithItsParentsMovement_IgnoringTinyMoves()
 	{
 		var cart = new GameObject("Cart");
-		var cog = Issue7Scene.Child(cart, "Cog").AddComponent<RotatingCog>();
+		var cog = Child(cart, "Cog").AddComponent<RotatingCog>();
 		cog.m_cogDirection = RotatingCog.CogDirection.z;
 		EngineHost.RunFrame();
 

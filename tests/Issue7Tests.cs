@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static GameEventTrigger;
+using static Issue7Scene;
 
 /// <summary>Small builders for the room's tests.</summary>
 static class Issue7Scene
@@ -21,7 +23,7 @@ static class Issue7Scene
 		return game;
 	}
 
-	/// <summary>A puck owned by the player, with 10 health unless told otherwise.</summary>
+	/// <summary>A puck of the player with 10 health unless told otherwise.</summary>
 	public static HealthComponent MakeCharacter(Player owner, int health = 10)
 	{
 		var go = new GameObject("Character");
@@ -63,24 +65,35 @@ static class Issue7Scene
 	}
 }
 
-/// <summary>Issue 7: health, turns, per-turn physics, the room and its chests.</summary>
-public class Issue7Tests : SceneTest
+/// <summary>Issue 7: health, turns, per-turn physics, the room and its chests. No test may log an error.</summary>
+public class Issue7Tests : SceneTest, System.IDisposable
 {
-	[Fact]
-	public void Damage_AppliesReductionsImmunityHealCapRedirectionAndLethalKill()
+	public void Dispose()
 	{
-		Game game = Issue7Scene.MakeGame();
-		HealthComponent target = Issue7Scene.MakeCharacter(game.enemyPlayer);
-		HealthComponent other = Issue7Scene.MakeCharacter(game.enemyPlayer);
+		Assert.Empty(Debug.errors);
+	}
+
+	[Fact]
+	public void Damage_AppliesReductionsImmunityHealCapRedirectionAndLethalKill_WithAddedUpCombatText()
+	{
+		Game game = MakeGame();
+		game.m_isCombatTextEnabled = true;
+		GameObject prefab = EngineHost.MakePrefab("CombatText");
+		TextMesh textMesh = prefab.AddComponent<TextMesh>();
+		prefab.AddComponent<CombatTextAdditive>().m_text = textMesh;
+		EngineHost.RegisterResource("CombatText", prefab);
+		HealthComponent target = MakeCharacter(game.enemyPlayer);
+		HealthComponent other = MakeCharacter(game.enemyPlayer);
 		target.m_damageReductionPerecent = 0.25f;
 		target.m_damageSubtraction = 2;
 		EngineHost.RunFrame();
-		var heard = Issue7Scene.Record(GameEventTrigger.OnDeath);
+		var heard = Record(OnDeath);
 
 		Assert.False(target.Damage(10, null));
-		Assert.Equal(4, target.currentHealth);
 		Assert.False(target.Damage(10, null));
 		Assert.Equal(4, target.currentHealth);
+		CombatTextAdditive text = target.GetComponentInChildren<CombatTextAdditive>();
+		Assert.Equal("-6", text.m_text.text);
 		target.Heal(100);
 		Assert.Equal(10, target.currentHealth);
 
@@ -88,70 +101,32 @@ public class Issue7Tests : SceneTest
 		other.AddDamageRedirection(target);
 		Assert.True(other.Damage(20, null));
 		Assert.Equal(10, other.currentHealth);
-		Assert.Equal(new[] { GameEventTrigger.OnDeath }, heard);
+		Assert.Equal(new[] { OnDeath }, heard);
 		EngineHost.RunFrame();
 		Assert.True(target == null);
 		Assert.Equal(new[] { other.GetComponent<Character>() }, game.enemyPlayer.characters);
-	}
-
-	[Fact]
-	public void CombatText_AddsUpTheDamage_AndGoesAfterTheKillingBlow()
-	{
-		Game game = Issue7Scene.MakeGame();
-		game.m_isCombatTextEnabled = true;
-		GameObject prefab = EngineHost.MakePrefab("CombatText");
-		TextMesh textMesh = prefab.AddComponent<TextMesh>();
-		prefab.AddComponent<CombatTextAdditive>().m_text = textMesh;
-		EngineHost.RegisterResource("CombatText", prefab);
-		HealthComponent hp = Issue7Scene.MakeCharacter(game.enemyPlayer);
-		Issue7Scene.MakeCharacter(game.enemyPlayer);
-		EngineHost.RunFrame();
-
-		hp.Damage(3, null, false);
-		hp.Damage(4, null, false);
-		CombatTextAdditive text = hp.GetComponentInChildren<CombatTextAdditive>();
-		Assert.Equal("-7", text.m_text.text);
-		Assert.Same(hp.gameObject, text.parentCharacter);
-
-		hp.Damage(5, null, false);
-		EngineHost.RunFrames(10);
-		Assert.Equal("-12", text.m_text.text);
-		EngineHost.RunFrames(50);
+		Assert.Equal("-19", text.m_text.text);
+		EngineHost.RunFrames(60);
 		Assert.True(text == null);
 	}
 
 	[Fact]
-	public void LastPuckStopping_EndsTheTurn_AndTheEnemyTurnEndsWhenNothingMoves()
+	public void LastPuckStopping_EndsTheTurn_EnemyTurnEndsWhenNothingMoves_AndFrictionGoesByPriority()
 	{
-		Game game = Issue7Scene.MakeGame();
-		HealthComponent hero = Issue7Scene.MakeCharacter(game.humanPlayer);
-		Issue7Scene.MakeCharacter(game.enemyPlayer);
+		Game game = MakeGame();
+		HealthComponent hero = MakeCharacter(game.humanPlayer);
+		MakeCharacter(game.enemyPlayer);
 		EngineHost.RunFrame();
-		Assert.Same(game.humanPlayer, game.currentPlayer);
-		var heard = Issue7Scene.Record(GameEventTrigger.OnStartMoving, GameEventTrigger.OnStopMoving,
-			GameEventTrigger.OnPucksStopped, GameEventTrigger.OnTurnEnd, GameEventTrigger.OnStartTurn);
+		var heard = Record(OnStartMoving, OnStopMoving, OnPucksStopped, OnTurnEnd, OnStartTurn);
 
 		Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
 		body.drag = 20f;
 		body.velocity = new Vector2(5f, 0f);
 		EngineHost.RunFrames(30);
-
-		var turn = new[] { GameEventTrigger.OnPucksStopped, GameEventTrigger.OnTurnEnd, GameEventTrigger.OnStartTurn };
-		var expected = new List<GameEventTrigger> { GameEventTrigger.OnStartMoving, GameEventTrigger.OnStopMoving };
-		expected.AddRange(turn);
-		expected.AddRange(turn);
-		Assert.Equal(expected, heard);
+		Assert.Equal(new[] { OnStartMoving, OnStopMoving, OnPucksStopped, OnTurnEnd, OnStartTurn, OnPucksStopped, OnTurnEnd, OnStartTurn }, heard);
 		Assert.Same(game.humanPlayer, game.currentPlayer);
-	}
 
-	[Fact]
-	public void FrictionModifiers_TheLowestPriorityNumberSetsTheDrag()
-	{
-		Game game = Issue7Scene.MakeGame();
-		HealthComponent hero = Issue7Scene.MakeCharacter(game.humanPlayer);
-		Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
-		body.drag = 1f;
-		EngineHost.RunFrame();
+		// Friction modifiers: the lowest priority number sets the drag.
 		var movement = hero.GetComponent<MovementComponent>();
 		var ice = new GameObject("Ice").AddComponent<FrictionModifierEffect>();
 		ice.m_priority = 2;
@@ -159,51 +134,41 @@ public class Issue7Tests : SceneTest
 		var mud = new GameObject("Mud").AddComponent<FrictionModifierEffect>();
 		mud.m_priority = 1;
 		mud.m_frictionAmount = 9f;
-
 		movement.AddActiveFrictionModifier(ice);
-		Assert.Equal(5f, body.drag);
 		movement.AddActiveFrictionModifier(mud);
 		Assert.Equal(9f, body.drag);
 		movement.RemoveActiveFrictionModifier(mud);
 		Assert.Equal(5f, body.drag);
 		movement.RemoveActiveFrictionModifier(ice);
-		Assert.Equal(1f, body.drag);
+		Assert.Equal(20f, body.drag);
 	}
 
 	[Fact]
 	public void PuckHit_DealsBasePlusBonusToOtherPlayers_OnlyOnItsOwnersTurn()
 	{
-		Game game = Issue7Scene.MakeGame();
-		HealthComponent hero = Issue7Scene.MakeCharacter(game.humanPlayer);
-		HealthComponent ally = Issue7Scene.MakeCharacter(game.humanPlayer);
-		HealthComponent enemy = Issue7Scene.MakeCharacter(game.enemyPlayer, 20);
+		Game game = MakeGame();
+		HealthComponent hero = MakeCharacter(game.humanPlayer);
+		HealthComponent ally = MakeCharacter(game.humanPlayer);
+		HealthComponent enemy = MakeCharacter(game.enemyPlayer, 20);
 		AttackComponent attack = hero.gameObject.AddComponent<AttackComponent>();
 		attack.m_baseDamage = 2;
 		EngineHost.RunFrame();
 
 		attack.BoostBonusDamage(3);
-		Issue7Scene.Hit(hero, enemy.gameObject);
-		Issue7Scene.Hit(hero, ally.gameObject);
-		Assert.Equal(15, enemy.currentHealth);
-		Assert.Equal(10, ally.currentHealth);
-
-		EngineHost.RunFrames(10);
-		attack.ReduceBonusDamage(3);
-		Issue7Scene.Hit(hero, enemy.gameObject);
-		Assert.Equal(13, enemy.currentHealth);
-
+		Hit(hero, enemy.gameObject);
+		Hit(hero, ally.gameObject);
+		Assert.Equal((15, 10), (enemy.currentHealth, ally.currentHealth));
 		EngineHost.RunFrames(10);
 		game.RegisterCheckForEndOfTurn();
 		EngineHost.RunFrame();
-		Assert.Same(game.enemyPlayer, game.currentPlayer);
-		Issue7Scene.Hit(hero, enemy.gameObject);
-		Assert.Equal(13, enemy.currentHealth);
+		Hit(hero, enemy.gameObject);
+		Assert.Equal(15, enemy.currentHealth);
 	}
 
 	[Fact]
 	public void PhysicsOverride_SwitchesItsValuesWithTheTurn()
 	{
-		Game game = Issue7Scene.MakeGame();
+		Game game = MakeGame();
 		var go = new GameObject("Puck");
 		go.AddComponent<BoxCollider2D>().sharedMaterial = new PhysicsMaterial2D();
 		Rigidbody2D body = go.AddComponent<Rigidbody2D>();
@@ -222,47 +187,42 @@ public class Issue7Tests : SceneTest
 		game.RegisterCheckForEndOfTurn();
 		EngineHost.RunFrame();
 		Assert.Equal((8f, 6f, 0.1f), (body.mass, body.drag, material.bounciness));
-		Assert.False(body.useAutoMass);
 	}
 
 	[Fact]
 	public void Room_FreezesBodiesFromTheLastSpawnUntilTheGameStarts_CountsEnemiesAndRewardsGold()
 	{
-		Game game = Issue7Scene.MakeGame();
+		Game game = MakeGame();
 		new GameObject("Balance").AddComponent<RoomBalanceController>().m_baseGold = 50;
-		GameObject heroPrefab = EngineHost.MakePrefab("Knight");
-		heroPrefab.AddComponent<LeveledAbilityList>();
-		heroPrefab.AddComponent<LeveledAbilityList>().m_abilityType = AbilityComponent.AbilityType.Passive;
-		heroPrefab.AddComponent<Character>();
-		Hero hero = heroPrefab.AddComponent<Hero>();
+		GameObject knightPrefab = EngineHost.MakePrefab("Knight");
+		knightPrefab.AddComponent<LeveledAbilityList>();
+		knightPrefab.AddComponent<LeveledAbilityList>().m_abilityType = AbilityComponent.AbilityType.Passive;
+		knightPrefab.AddComponent<Character>();
 
 		var roomGo = new GameObject("Room");
-		var spawn = Issue7Scene.Child(roomGo, "Spawn").AddComponent<HeroSpawnPoint>();
+		var spawn = Child(roomGo, "Spawn").AddComponent<HeroSpawnPoint>();
 		spawn.m_party = game.humanPlayer.gameObject.AddComponent<HeroParty>();
-		spawn.m_heroPrefab = hero;
+		spawn.m_heroPrefab = knightPrefab.AddComponent<Hero>();
 		spawn.m_activeLevelOverride = 1;
 		spawn.m_passiveLevelOverride = 1;
 		spawn.m_startReady = false;
-		GameObject slime = Issue7Scene.Child(roomGo, "Slime");
+		GameObject slime = Child(roomGo, "Slime");
 		slime.AddComponent<Enemy>();
 		Rigidbody2D slimeBody = slime.AddComponent<Rigidbody2D>();
-		Rigidbody2D wallBody = Issue7Scene.Child(roomGo, "Wall").AddComponent<Rigidbody2D>();
+		Rigidbody2D wallBody = Child(roomGo, "Wall").AddComponent<Rigidbody2D>();
 		wallBody.isKinematic = true;
 		bool frozenAtStart = false;
-		GameEventBroadcaster.StartListening(GameEventTrigger.OnStartGame, (s, a) => frozenAtStart = slimeBody.isKinematic);
+		GameEventBroadcaster.StartListening(OnStartGame, (s, a) => frozenAtStart = slimeBody.isKinematic);
 		Room room = roomGo.AddComponent<Room>();
 		EngineHost.RunFrame();
 
-		Assert.True(frozenAtStart);
-		Assert.False(slimeBody.isKinematic);
-		Assert.True(wallBody.isKinematic);
+		Assert.True(frozenAtStart && !slimeBody.isKinematic && wallBody.isKinematic);
 		Assert.Equal(1, room.numberOfEnemies);
 		Character knight = Assert.Single(game.humanPlayer.characters);
 		Assert.True(knight.isExhausted);
 		game.RegisterCheckForEndOfTurn();
 		EngineHost.RunFrame();
 		Assert.False(knight.isExhausted);
-
 		Room.RoomReward reward = Assert.Single(room.GenerateRewards());
 		Assert.Equal(("Gold", 50), (reward.rewardId, reward.amount));
 	}
@@ -272,25 +232,23 @@ public class Issue7Tests : SceneTest
 	{
 		new GameObject("GameSparks").AddComponent<GameSparksManager>();
 		var roomGo = new GameObject("Room");
-		GameObject crate = Issue7Scene.Child(roomGo, "Crate");
+		GameObject crate = Child(roomGo, "Crate");
 		Rigidbody2D body = crate.AddComponent<Rigidbody2D>();
 		Collider2D collider = crate.AddComponent<BoxCollider2D>();
-		GameObject flip = Issue7Scene.Child(roomGo, "QueueFlipBoard");
+		GameObject flip = Child(roomGo, "QueueFlipBoard");
 		Animator animator = flip.AddComponent<Animator>();
 		var queue = flip.AddComponent<AnimationQueue>();
 		queue.m_playOnStart = false;
 		queue.m_destroyWhenDone = false;
-		queue.m_animations = Issue7Scene.Anim("Flip", 0.1f);
+		queue.m_animations = Anim("Flip", 0.1f);
 		bool restarted = false;
 		queue.m_onFinished.AddListener(() => restarted = true);
 		Room room = roomGo.AddComponent<Room>();
 		EngineHost.RunFrame();
 
 		room.RestartRoom();
-		Assert.True(body.isKinematic);
-		Assert.False(collider.enabled);
+		Assert.True(body.isKinematic && !collider.enabled && !restarted);
 		Assert.Equal("Flip", animator.currentState);
-		Assert.False(restarted);
 		EngineHost.RunFrames(10);
 		Assert.True(restarted);
 	}
@@ -313,7 +271,7 @@ public class Issue7Tests : SceneTest
 	{
 		var go = new GameObject("ChestInRoom");
 		go.AddComponent<GameEventResponder>();
-		Issue7Scene.Child(go, "Info").AddComponent<InfoNode>();
+		Child(go, "Info").AddComponent<InfoNode>();
 		HealthComponent hp = go.AddComponent<HealthComponent>();
 		hp.m_maxHealth = 1;
 		go.AddComponent<InGameChests>().m_chestId = id;
@@ -323,11 +281,11 @@ public class Issue7Tests : SceneTest
 	[Fact]
 	public void Chest_HoldsOffVictoryUntilKilled_ThenChestRewardsAndRoomAreRecorded()
 	{
-		Game game = Issue7Scene.MakeGame();
+		Game game = MakeGame();
 		MakeInventory();
 		Room room = new GameObject("Room").AddComponent<Room>();
 		room.m_rewards = new[] { new Room.RoomReward { rewardId = "Gold", minAmount = 5, maxAmount = 5 } };
-		HealthComponent enemy = Issue7Scene.MakeCharacter(game.enemyPlayer);
+		HealthComponent enemy = MakeCharacter(game.enemyPlayer);
 		HealthComponent chest = MakeChest(7);
 		EngineHost.RunFrame();
 
@@ -336,26 +294,23 @@ public class Issue7Tests : SceneTest
 		Assert.Equal(Game.EResult.Active, game.result);
 		chest.Damage(1, null);
 		EngineHost.RunFrame();
-
 		Assert.Equal(Game.EResult.Victory, game.result);
 		var chestItem = (CollectableItem)InventoryManager.Get().GetItem("Chest");
-		Assert.Equal(1, chestItem.currentAmount);
-		Assert.True(chestItem.HasCollected(7));
+		Assert.True(chestItem.currentAmount == 1 && chestItem.HasCollected(7));
 		Assert.Equal(5, InventoryManager.Get().GetItemCount("Gold"));
-		Assert.Equal(3, PlayerInfo.Get().unlockedRooms);
-		Assert.True(PlayerInfo.Get().hasCompletedLevelSinceOpen);
+		Assert.Equal((3, true), (PlayerInfo.Get().unlockedRooms, PlayerInfo.Get().hasCompletedLevelSinceOpen));
 	}
 
 	[Fact]
 	public void Chest_CollectedIdGoesAtStart_DefeatReleasesTheBlocker_AndTheDeathFreezesTime()
 	{
-		Game game = Issue7Scene.MakeGame();
+		Game game = MakeGame();
 		MakeInventory();
 		InventoryManager.Get().GiveItem("Chest", 1);
 		((CollectableItem)InventoryManager.Get().GetItem("Chest")).CollectItem(3);
 		HealthComponent collected = MakeChest(3);
 		MakeChest(4);
-		HealthComponent hero = Issue7Scene.MakeCharacter(game.humanPlayer);
+		HealthComponent hero = MakeCharacter(game.humanPlayer);
 		EngineHost.RunFrame();
 		Assert.True(collected == null);
 

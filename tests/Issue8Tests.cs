@@ -48,6 +48,14 @@ public class Issue8Tests : SceneTest
 		target.GetType().GetField(field).SetValue(target, value);
 	}
 
+	/// <summary>Counts the calls of the applied trigger effect's own event (code listeners are not copied with a prefab).</summary>
+	static int[] CountTriggers(PermanentEffect effect)
+	{
+		int[] count = { 0 };
+		((GameEvent)effect.GetType().GetField("m_onTriggeredEvent").GetValue(effect)).AddListener((s, a) => count[0]++);
+		return count;
+	}
+
 	static MaxHealthBuff HealthBuff(int amount)
 	{
 		MaxHealthBuff buff = Prefab<MaxHealthBuff>();
@@ -241,31 +249,29 @@ public class Issue8Tests : SceneTest
 		EngineHost.RunFrame();
 		GenericHeal heal = Prefab<GenericHeal>();
 		heal.m_healAmount = 2;
-		GameEvent onTriggered = new GameEvent();
-		int invoked = 0;
-		onTriggered.AddListener((s, a) => invoked++);
 		Component prefab = EngineHost.MakePrefab("Trigger").AddComponent(kind);
 		Set(prefab, eventField, GameEventTrigger.OnCollide);
 		Set(prefab, "m_triggerEffect", heal);
 		Set(prefab, "m_visualTriggerPrefab", EngineHost.MakePrefab("Spark"));
-		Set(prefab, "m_onTriggeredEvent", onTriggered);
+		Set(prefab, "m_onTriggeredEvent", new GameEvent());
 		// An ally's event, any character's event, the owner's own event.
 		GameObject raiser = kind == typeof(TriggerOnAlliedEvent) ? ally : kind == typeof(TriggerOnGlobalEvent) ? enemy : owner;
 		HealthComponent health = owner.GetComponent<HealthComponent>();
 		health.currentHealth = 5;
 
 		((DurationEffect)prefab).ApplyToTarget(owner, owner);
-		raiser.GetComponent<GameEventResponder>().TriggerEvent(GameEventTrigger.OnCollide, raiser);
 		PermanentEffect effect = owner.GetComponentInChildren<PermanentEffect>();
+		int[] invoked = CountTriggers(effect);
+		raiser.GetComponent<GameEventResponder>().TriggerEvent(GameEventTrigger.OnCollide, raiser);
 		Assert.Equal(7, health.currentHealth);
 		Assert.Equal("Spark(Clone)", effect.transform.GetChild(0).name);
-		Assert.Equal(1, invoked);
+		Assert.Equal(1, invoked[0]);
 
 		UnityEngine.Object.Destroy(effect.gameObject);
 		EngineHost.RunFrame();
 		raiser.GetComponent<GameEventResponder>().TriggerEvent(GameEventTrigger.OnCollide, raiser);
 		Assert.Equal(7, health.currentHealth);
-		Assert.Equal(1, invoked);
+		Assert.Equal(1, invoked[0]);
 	}
 
 	[Fact]
@@ -317,18 +323,17 @@ public class Issue8Tests : SceneTest
 		MakeGame();
 		GameObject puck = MakePuck(m_human);
 		EngineHost.RunFrame();
-		GameEvent onTriggered = new GameEvent();
-		int invoked = 0;
-		onTriggered.AddListener((s, a) => invoked++);
 		TriggerOnGlobalEvent trigger = Prefab<TriggerOnGlobalEvent>();
 		trigger.m_globalEvent = GameEventTrigger.OnCollide;
-		trigger.m_onTriggeredEvent = onTriggered;
+		trigger.m_onTriggeredEvent = new GameEvent();
 		trigger.ApplyToTarget(puck, null);
+		int[] invoked = CountTriggers(puck.GetComponentInChildren<PermanentEffect>());
+		GameEventBroadcaster.Broadcast(GameEventTrigger.OnCollide, null);
+		Assert.Equal(1, invoked[0]);
 
 		UnityEngine.Object.Destroy(puck);
 		EngineHost.RunFrame();
 		GameEventBroadcaster.Broadcast(GameEventTrigger.OnCollide, null);
-
-		Assert.Equal(0, invoked);
+		Assert.Equal(1, invoked[0]);
 	}
 }

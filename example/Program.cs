@@ -25,7 +25,6 @@ static class Program
 		{
 			Stats("Knight", new[] { 10, 12, 15, 19 }, new[] { 100, 110, 125, 145 }),
 			Stats("Archer", new[] { 12, 14, 17, 21 }, new[] { 80, 88, 98, 110 }),
-			Stats("Mage", new[] { 14, 17, 21, 26 }, new[] { 70, 76, 84, 94 }),
 		};
 		UpgradeBalanceController costs = playerObject.AddComponent<UpgradeBalanceController>();
 		costs.m_statsCosts = new[] { 100, 150, 200, 300 };
@@ -82,9 +81,7 @@ static class Program
 		Check("tapping the hero's card");
 		Console.WriteLine("== Character sheet of " + sheet.activeCharacter.name + " (sheet open: " + selection.m_characterSheetCanvas.activeSelf + ", cards open: " + selectionCanvas.activeSelf + ")");
 		Console.WriteLine("Level " + Text(sheet.m_characterLevel) + ", strength " + Text(sheet.m_currentStrength) + ", health " + Text(sheet.m_currentHealth));
-		Console.WriteLine("Level " + Text(sheet.m_nextCharacterLevel) + ": strength " + Text(sheet.m_nextLevelExtraStrength) + ", health " + Text(sheet.m_nextLevelExtraHealth) + ", for " + Text(sheet.m_nextLevelUnlockCost) + " gold");
-		Console.WriteLine("Active ability level " + Text(sheet.m_activeLevel) + ", next for " + Text(sheet.m_activeNextLevelCost) + " gold");
-		Console.WriteLine("Passive ability level " + Text(sheet.m_passiveLevel) + ", next for " + Text(sheet.m_passiveNextLevelCost) + " gold");
+		Console.WriteLine("Active ability level " + Text(sheet.m_activeLevel) + ", passive ability level " + Text(sheet.m_passiveLevel));
 
 		// The room scene replaces the menu; the player's object stays.
 		UnityEngine.Object.Destroy(menu);
@@ -113,18 +110,10 @@ static class Program
 		roomScene.SetActive(true);
 		EngineHost.RunFrames(2);
 		Check("loading the room");
-		Console.WriteLine("== Room (" + Room.Get().numberOfEnemies + " enemy)");
-		foreach (Character hero in human.characters)
-		{
-			Console.WriteLine(hero.name + " at " + hero.transform.position + ", health " + hero.GetComponent<HealthComponent>().currentHealth);
-		}
-		Console.WriteLine("Slime at " + slime.transform.position + ", health " + enemyHealth.currentHealth + "/" + enemyHealth.maxHealth);
-		Console.WriteLine("Turn: " + game.currentPlayer.name);
+		Console.WriteLine("== Room: slime health " + enemyHealth.currentHealth + "/" + enemyHealth.maxHealth + ", turn of " + game.currentPlayer.name);
 
 		// The player flicks the knight at the slime. There is no collision detection, so the host
-		// sends the contact to both pucks when they touch and bounces the knight back.
-		GameEventBroadcaster.StartListening(GameEventTrigger.OnPucksStopped, (sender, args) => Console.WriteLine("Frame " + Time.frameCount + ": the pucks stopped"));
-		GameEventBroadcaster.StartListening(GameEventTrigger.OnStartTurn, (sender, args) => Console.WriteLine("Frame " + Time.frameCount + ": turn of " + game.currentPlayer.name));
+		// sends the contact to both pucks when they touch.
 		Character knight = human.characters[0];
 		Rigidbody2D knightBody = knight.GetComponent<Rigidbody2D>();
 		knightBody.velocity = new Vector2(14, 0);
@@ -135,23 +124,16 @@ static class Program
 		Vector2 contact = (Vector2)(knight.transform.position + slime.transform.position) * 0.5f;
 		knight.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(slime, contact));
 		slime.SendMessage("OnCollisionEnter2D", new Collision2D(knight.gameObject, contact));
-		knightBody.velocity = new Vector2(-knightBody.velocity.x, knightBody.velocity.y) * 0.5f;
 		Check("flicking the knight");
-		Console.WriteLine("== Frame " + Time.frameCount + ": the knight hits the slime at " + contact);
-		Console.WriteLine("Slime health " + enemyHealth.currentHealth + "/" + enemyHealth.maxHealth + ", combat text " + slime.GetComponentInChildren<CombatTextAdditive>().m_text.text);
+		Console.WriteLine("== The knight hits the slime: slime health " + enemyHealth.currentHealth + "/" + enemyHealth.maxHealth);
 
-		// Frames run until the pucks stop and the turn has gone to the enemy and come back.
-		int turnsStarted = 0;
-		GameEventBroadcaster.StartListening(GameEventTrigger.OnStartTurn, (sender, args) => turnsStarted++);
-		for (int frame = 0; frame < 600 && turnsStarted < 2; frame++)
+		// Frames run until the pucks stop and the turn passes.
+		for (int frame = 0; frame < 600 && game.currentPlayer == human; frame++)
 		{
 			EngineHost.RunFrame();
 		}
 		Check("waiting for the turn");
-		Console.WriteLine("== After the turn");
-		Console.WriteLine("Knight at " + knight.transform.position + ", velocity " + knightBody.velocity);
-		Console.WriteLine("Slime health " + enemyHealth.currentHealth + "/" + enemyHealth.maxHealth);
-		Console.WriteLine("Turn: " + game.currentPlayer.name + ", game " + game.result);
+		Console.WriteLine("== Frame " + Time.frameCount + ": the pucks stopped, turn of " + game.currentPlayer.name);
 		return 0;
 	}
 
@@ -204,7 +186,6 @@ static class Program
 	{
 		GameObject puck = EngineHost.MakePrefab(name);
 		Hero hero = puck.AddComponent<Hero>();
-		hero.m_name = name.ToUpper();
 		hero.m_portraitImage = new Sprite { name = name };
 		puck.AddComponent<GameEventResponder>();
 		puck.AddComponent<Rigidbody2D>().drag = 2f;

@@ -46,7 +46,6 @@ public class AnimationQueue : MonoBehaviour
 
 		m_onFinished.Invoke();
 
-		// Removal is asked before hiding, since hiding the parent also deactivates this object.
 		if (m_destroyWhenDone)
 		{
 			Destroy(gameObject);

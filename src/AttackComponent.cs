@@ -12,11 +12,6 @@ public class AttackComponent : MonoBehaviour
 	private Character m_character = null;
 	private GameEventResponder m_responder = null;
 
-	public int damage
-	{
-		get { return m_baseDamage + m_bonusDamage; }
-	}
-
 	void Start()
 	{
 		Utility.GetRequiredComponent(gameObject, ref m_character);
@@ -49,6 +44,6 @@ public class AttackComponent : MonoBehaviour
 			return;
 		}
 
-		targetHealth.Damage(damage, gameObject);
+		targetHealth.Damage(m_baseDamage + m_bonusDamage, gameObject);
 	}
 }

@@ -35,7 +35,7 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The shared clip of that name, or null; logs an error for a missing one when asked to.
+	/// The shared clip of that name, or null. The scripts pass false for the flag; it is not used.
 	/// </summary>
 	public AudioClip GetSharedAudioClip(string clipName, bool logErrorIfMissing)
 	{
@@ -45,10 +45,6 @@ public class AudioManager : MonoBehaviour
 			{
 				return clip;
 			}
-		}
-		if (logErrorIfMissing)
-		{
-			Debug.LogError("No shared audio clip named " + clipName);
 		}
 		return null;
 	}

@@ -17,10 +17,7 @@ public class Character : MonoBehaviour
 		set
 		{
 			m_owner = value;
-			if (m_owner != null)
-			{
-				m_owner.AddCharacter(this);
-			}
+			m_owner.AddCharacter(this);
 		}
 	}
 
@@ -50,7 +47,7 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public List<Character> GetAllAllies()
 	{
-		return new List<Character>(m_owner.characters);
+		return m_owner.characters;
 	}
 
 	/// <summary>

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CollectableItem : InventoryItem
 {
-	public List<int> m_collectedIds = new List<int>();
+	List<int> m_collectedIds = new List<int>();
 
 	public bool HasCollected(int id)
 	{

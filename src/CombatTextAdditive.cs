@@ -12,7 +12,6 @@ public class CombatTextAdditive : MonoBehaviour
 
 	private GameObject m_parentCharacter;
 	private int m_amount;
-	private bool m_isFinished;
 
 	public GameObject parentCharacter
 	{
@@ -28,9 +27,8 @@ public class CombatTextAdditive : MonoBehaviour
 		m_amount += amount;
 		m_text.text = m_amount.ToString();
 
-		if (finished && !m_isFinished)
+		if (finished)
 		{
-			m_isFinished = true;
 			StartCoroutine(RemoveAfterDelay());
 		}
 	}

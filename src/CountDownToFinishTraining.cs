@@ -12,7 +12,6 @@ public class CountDownToFinishTraining : MonoBehaviour
 
 	public int targetTime
 	{
-		get { return m_targetTime; }
 		set { m_targetTime = value; }
 	}
 

@@ -29,7 +29,7 @@ public class FrictionModifierEffect : DurationEffect
 
 	protected override bool CanTarget()
 	{
-		if (m_target == null || m_target.GetComponent<MovementComponent>() == null)
+		if (m_target.GetComponent<MovementComponent>() == null)
 		{
 			return false;
 		}

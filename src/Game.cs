@@ -101,7 +101,7 @@ public class Game : MonoBehaviour
 		if (m_endOfTurnCheckFrame >= 0 && Time.frameCount > m_endOfTurnCheckFrame)
 		{
 			m_endOfTurnCheckFrame = -1;
-			if (m_numPucksMoving <= 0 && m_result == EResult.Active)
+			if (m_numPucksMoving <= 0)
 			{
 				EndTurn();
 			}

@@ -31,14 +31,12 @@ public class HeroBalanceController : MonoBehaviour
 
 	public int GetMaxAttack(string heroName, int level)
 	{
-		HeroStats stats = GetStats(heroName);
-		return stats == null ? 0 : ValueAtLevel(stats.attack, level);
+		return ValueAtLevel(GetStats(heroName).attack, level);
 	}
 
 	public int GetMaxHealth(string heroName, int level)
 	{
-		HeroStats stats = GetStats(heroName);
-		return stats == null ? 0 : ValueAtLevel(stats.health, level);
+		return ValueAtLevel(GetStats(heroName).health, level);
 	}
 
 	HeroStats GetStats(string heroName)

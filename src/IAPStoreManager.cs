@@ -65,7 +65,6 @@ public class IAPStoreManager : MonoBehaviour
 				return product;
 			}
 		}
-		Debug.LogError("IAPStoreManager has no product " + productId);
 		return null;
 	}
 }

@@ -20,7 +20,6 @@ public class MenuPreloadManager : MonoBehaviour
 
 	public MenuPreloadChild activeScene
 	{
-		get { return m_activeScene; }
 		set { m_activeScene = value; }
 	}
 

@@ -42,7 +42,6 @@ public class TrainingManager : MonoBehaviour
 	/// </summary>
 	public HeroItem.UpgradeType upgradeType
 	{
-		get { return m_upgradeType; }
 		set { m_upgradeType = value; }
 	}
 
@@ -83,6 +82,9 @@ public class TrainingManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Shows or hides the menu; while it is open, a finished training refreshes its slots.
+	/// </summary>
 	public void SetTrainingMenuStatus(bool open)
 	{
 		m_isTrainingMenuOpen = open;

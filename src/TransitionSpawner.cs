@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the spawners used between scenes; it adds nothing of its own.
+/// Base of RandomSelectionSpawner; a plain component with nothing of its own.
 /// </summary>
 public class TransitionSpawner : MonoBehaviour
 {

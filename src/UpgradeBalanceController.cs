@@ -27,16 +27,7 @@ public class UpgradeBalanceController : MonoBehaviour
 	/// </summary>
 	public int GetLevelCost(string kind, int level, string heroName)
 	{
-		int[] costs;
-		switch (kind)
-		{
-			case "Stats": costs = m_statsCosts; break;
-			case "Active": costs = m_activeCosts; break;
-			case "Passive": costs = m_passiveCosts; break;
-			default:
-				Debug.LogError("Unknown upgrade kind: " + kind);
-				return 0;
-		}
+		int[] costs = kind == "Stats" ? m_statsCosts : kind == "Active" ? m_activeCosts : m_passiveCosts;
 		return costs[Mathf.Clamp(level, 1, costs.Length) - 1];
 	}
 }

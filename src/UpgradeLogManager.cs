@@ -2,12 +2,10 @@ using UnityEngine;
 using TMPro;
 
 /// <summary>
-/// The upgrade log: one ability's name and what it does at each of its levels.
+/// The upgrade log: one ability's name and what it does at each of its levels, in the text on its object.
 /// </summary>
 public class UpgradeLogManager : MonoBehaviour
 {
-	public TextMeshProUGUI m_logText;
-
 	/// <summary>
 	/// Lists levels 1 to 6 from the hero's _NEXTACTIVE_LVLn or _NEXTPASSIVE_LVLn keys; the levels
 	/// the hero has reached are in bold.
@@ -27,6 +25,6 @@ public class UpgradeLogManager : MonoBehaviour
 			}
 			log += "\n" + line;
 		}
-		m_logText.text = log;
+		GetComponent<TextMeshProUGUI>().text = log;
 	}
 }

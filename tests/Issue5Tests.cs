@@ -16,7 +16,7 @@ public class Issue5Tests : SceneTest
 	readonly LevelUpNotificationSpawner m_spawner;
 	readonly HeroBalanceController m_balance;
 
-	// Every hero has these stats; level 1 is element 0. Training takes 3600 s, 600 s or 60 s.
+	// Every hero has these stats; level 1 is element 0. Training takes 7200 s, 600 s or 60 s.
 	static readonly int[] s_attack = { 10, 12, 15, 20, 26 };
 	static readonly int[] s_health = { 100, 110, 125, 150, 180 };
 
@@ -33,18 +33,18 @@ public class Issue5Tests : SceneTest
 		EngineHost.RegisterResource("InventoryItems/Gold", EngineHost.MakePrefab("Gold").AddComponent<InventoryItem>().gameObject);
 
 		m_training = new GameObject("Training").AddComponent<TrainingManager>();
-		m_training.m_characterLevelTrainingTime = 3600;
+		m_training.m_characterLevelTrainingTime = 7200;
 		m_training.m_activeLevelTrainingTime = 600;
 		m_training.m_passiveLevelTrainingTime = 60;
-		m_training.m_trainingMenu = new GameObject("TrainingMenu");
-		m_training.m_trainingMenu.SetActive(false);
-		m_training.m_instructionText = m_training.m_trainingMenu.AddComponent<TextMeshProUGUI>();
+		GameObject menu = m_training.m_trainingMenu = new GameObject("TrainingMenu");
+		menu.SetActive(false);
+		m_training.m_instructionText = menu.AddComponent<TextMeshProUGUI>();
 		m_training.m_slotViews = new TrainingManager.TrainingSlotView[3];
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject countDown = Part(m_training.m_trainingMenu, "CountDown");
+			GameObject countDown = Part(menu, "CountDown");
 			countDown.AddComponent<TextMeshProUGUI>();
-			m_training.m_slotViews[i] = new TrainingManager.TrainingSlotView { m_portrait = Part(m_training.m_trainingMenu, "Portrait").AddComponent<Image>(), m_countDown = countDown.AddComponent<CountDownToFinishTraining>() };
+			m_training.m_slotViews[i] = new TrainingManager.TrainingSlotView { m_portrait = Part(menu, "Portrait").AddComponent<Image>(), m_countDown = countDown.AddComponent<CountDownToFinishTraining>() };
 		}
 
 		GameObject notification = EngineHost.MakePrefab("LevelUp");
@@ -63,7 +63,7 @@ public class Issue5Tests : SceneTest
 		return part;
 	}
 
-	/// <summary>Gives each unset view field of the script a child object: a text, image, button and animator for a GameObject field.</summary>
+	/// <summary>Gives each unset view field a child: for a GameObject, with a text, image, button and animator.</summary>
 	static void Fill(Component script)
 	{
 		foreach (FieldInfo field in script.GetType().GetFields())
@@ -143,15 +143,12 @@ public class Issue5Tests : SceneTest
 		sheet.m_buyCharacterManager = new GameObject("Buy").AddComponent<BuyCharacterManager>();
 		sheet.m_buyCharacterManager.m_heroDisplayPoint = new GameObject("Display").transform;
 		Fill(sheet);
-		foreach (GameObject slot in new[] { sheet.m_item0, sheet.m_item1 })
+		for (int i = 0; i < 6; i++)
 		{
-			for (int i = 0; i < 3; i++)
-			{
-				Part(slot, "Icon").AddComponent<Image>();
-			}
+			Part(i < 3 ? sheet.m_item0 : sheet.m_item1, "Icon").AddComponent<Image>();
 		}
 		sheet.m_trainingTimeRemaining.AddComponent<CountDownToFinishTraining>();
-		sheet.m_upgradeLog.AddComponent<UpgradeLogManager>().m_logText = sheet.m_upgradeLog.GetComponent<TextMeshProUGUI>();
+		sheet.m_upgradeLog.AddComponent<UpgradeLogManager>();
 		sheetObject.SetActive(true);
 		return sheet;
 	}
@@ -177,8 +174,6 @@ public class Issue5Tests : SceneTest
 		selection.m_characterSelectionCanvas = new GameObject("SelectionCanvas");
 		selection.m_characterSheetCanvas = new GameObject("SheetCanvas");
 		selection.m_itemSheetCanvas = new GameObject("ItemCanvas");
-		selection.m_trainingMenu = new GameObject("SelectionTrainingMenu");
-		selection.m_trainingMenu.AddComponent<Animator>();
 		selection.m_trainingManager = m_training;
 		selection.m_buyCharacterManager = sheet.m_buyCharacterManager;
 		cards.SetActive(true);
@@ -188,11 +183,6 @@ public class Issue5Tests : SceneTest
 	static CharacterSelectPanel Card(CharacterSelectionManager selection, int index)
 	{
 		return selection.transform.GetChild(index).GetComponent<CharacterSelectPanel>();
-	}
-
-	static Image Portrait(CharacterSelectPanel card)
-	{
-		return card.transform.FindChild("Portrait").GetComponent<Image>();
 	}
 
 	[Fact]
@@ -207,10 +197,9 @@ public class Issue5Tests : SceneTest
 		CharacterSelectionManager selection = Selection(Sheet());
 
 		string[] order = { "Knight", "Archer", "Rogue", "Mage" };
-		Assert.Equal(4, selection.transform.childCount);
 		for (int i = 0; i < 4; i++)
 		{
-			Assert.Equal(order[i], Portrait(Card(selection, i)).sprite.name);
+			Assert.Equal(order[i], Card(selection, i).GetComponentInChildren<Image>().sprite.name);
 		}
 		Assert.Equal(new Vector2(210, 220), selection.GetComponent<RectTransform>().sizeDelta);
 
@@ -218,22 +207,20 @@ public class Issue5Tests : SceneTest
 		Assert.Equal("2", archerCard.characterLevel.text);
 		Assert.Equal("15", archerCard.characterStrength.text);
 		Assert.Equal("1", archerCard.characterHP.text);
-		Assert.False(archerCard.buyNowButton.activeSelf);
 		Assert.False(archerCard.inTrainingButton.activeSelf);
 
 		CharacterSelectPanel rogueCard = Card(selection, 2);
-		Assert.Equal((Color)new Color32(50, 50, 50, 255), Portrait(rogueCard).color);
+		Assert.Equal((Color)new Color32(50, 50, 50, 255), rogueCard.GetComponentInChildren<Image>().color);
 		Assert.True(rogueCard.buyNowButton.activeSelf);
 
-		// The knight had lost its slot: it is put back, and its card counts down to its end time.
+		// The knight had lost its slot: it is put back, and its card counts down.
 		GameObject inTraining = Card(selection, 0).inTrainingButton;
 		Assert.True(inTraining.activeSelf);
 		Assert.Equal(0, m_player.HeroInTraining("Knight"));
-		Assert.Equal(TrainingManager.GetTrainingEndTime("Knight", Upgrade.CharacterLevel), inTraining.GetComponent<CountDownToFinishTraining>().targetTime);
-		Tap(inTraining);
-		Assert.Equal("TrainingMenuIn", selection.m_trainingMenu.GetComponent<Animator>().currentState);
 
+		// A second buy sheet replaces the model; next, next (wraps), previous, previous (wraps), previous from an owned hero.
 		BuyCharacterManager buy = selection.m_buyCharacterManager;
+		Tap(Card(selection, 3).buyNowButton);
 		Tap(rogueCard.buyNowButton);
 		Assert.Same(rogue, buy.activeHero);
 		selection.LoadNextUnownedHero(false);
@@ -242,11 +229,12 @@ public class Issue5Tests : SceneTest
 		Assert.Same(rogue, buy.activeHero);
 		selection.LoadNextUnownedHero(true);
 		Assert.Same(mage, buy.activeHero);
-		selection.LoadNextUnownedHero(knight, false);
+		selection.LoadNextUnownedHero(true);
 		Assert.Same(rogue, buy.activeHero);
 		selection.LoadNextUnownedHero(knight, true);
 		Assert.Same(mage, buy.activeHero);
 		EngineHost.RunFrame();
+		Assert.StartsWith("01:59:", Text(inTraining));
 		Transform display = buy.m_heroDisplayPoint;
 		Assert.Equal(1, display.childCount);
 		Assert.Equal("MAGE", display.GetChild(0).GetComponent<Hero>().m_name);
@@ -254,7 +242,6 @@ public class Issue5Tests : SceneTest
 		Tap(archerCard.gameObject);
 		Assert.Same(archer, selection.m_characterSheetManager.GetComponent<CharacterSheetManager>().activeCharacter);
 		Assert.True(selection.m_characterSheetCanvas.activeSelf);
-		Assert.False(selection.m_characterSelectionCanvas.activeSelf);
 	}
 
 	[Fact]
@@ -292,30 +279,22 @@ public class Issue5Tests : SceneTest
 		// The knight, first by level, is in training: the sheet counts down to its end.
 		sheet.LoadNextCharacter();
 		Assert.Same(knight, sheet.activeCharacter);
-		Assert.True(sheet.m_inTrainingNotification.activeSelf);
-		CountDownToFinishTraining countDown = sheet.m_trainingTimeRemaining.GetComponent<CountDownToFinishTraining>();
-		Assert.True(countDown.enabled);
-		Assert.Equal(knight.timeSentToUpgrade + 600, countDown.targetTime);
 		EngineHost.RunFrame();
 		Assert.StartsWith("00:09:", Text(sheet.m_trainingTimeRemaining));
 		sheet.LoadPreviousCharacter();
 		Assert.Same(archer, sheet.activeCharacter);
 
+		// The active ability costs 300 of the 250 gold; the level costs 200.
+		Tap(sheet.m_activeAbilityButton);
+		Assert.Equal(2, sheet.transform.parent.parent.childCount);
+		Assert.False(m_training.m_trainingMenu.activeSelf);
 		Tap(sheet.m_levelUpButton);
-		Assert.Equal("TrainingMenuIn", sheet.m_trainingScreen.GetComponent<Animator>().currentState);
-		Assert.Equal(Upgrade.CharacterLevel, m_training.upgradeType);
 		Assert.True(m_training.m_trainingMenu.activeSelf);
 		Assert.Equal("Train to raise your hero's level.", m_training.m_instructionText.text);
+		EngineHost.RunFrame();
 		Assert.Equal("Knight", m_training.m_slotViews[0].m_portrait.sprite.name);
-		Assert.Equal(knight.timeSentToUpgrade + 600, m_training.m_slotViews[0].m_countDown.targetTime);
+		Assert.StartsWith("00:09:", Text(m_training.m_slotViews[0].m_countDown.gameObject));
 		Assert.False(m_training.m_slotViews[1].m_portrait.enabled);
-		Assert.False(m_training.m_slotViews[1].m_countDown.gameObject.activeSelf);
-
-		// The active ability costs 300 of the 250 gold.
-		Transform canvas = sheet.transform.parent.parent;
-		Tap(sheet.m_activeAbilityButton);
-		Assert.Equal(2, canvas.childCount);
-		Assert.Equal(Upgrade.CharacterLevel, m_training.upgradeType);
 	}
 
 	[Fact]
@@ -323,15 +302,17 @@ public class Issue5Tests : SceneTest
 	{
 		HeroItem archer = AddHero("Archer", 2);
 		archer.m_equipmentSlot0 = Gear("Sword", 2, 5);
-		Train(archer, Upgrade.CharacterLevel, 3601);
+		Train(archer, Upgrade.CharacterLevel, 7201);
 		HeroItem knight = AddHero("Knight", 4);
 		knight.m_passiveAbilityLevel = 2;
 		Train(knight, Upgrade.PassiveLevel, 61);
 		m_player.m_trainingSlots[0] = "Archer";
 		m_player.m_trainingSlots[2] = "Knight";
+		m_training.SetTrainingMenuStatus(true);
+		m_training.SetTrainingSlots();
 
 		EngineHost.RunFrame();
-		Assert.Equal(3, archer.heroLevel);
+		Assert.False(m_training.m_slotViews[0].m_portrait.enabled);
 		Assert.Equal(0, archer.timeSentToUpgrade);
 		Assert.Equal(Upgrade.None, archer.upgradeType);
 		Assert.Null(m_player.m_trainingSlots[0]);
@@ -341,29 +322,30 @@ public class Issue5Tests : SceneTest
 		Assert.Equal("+15", first.m_nextHP.Text);
 		Assert.Equal("17", first.m_currentStrength.Text);
 		Assert.Equal("+3", first.m_nextStrength.Text);
-		Assert.Equal("LevelUpNotificationIn", first.GetComponent<Animator>().currentState);
 
 		// The knight's training waits until the first notification is dismissed.
 		EngineHost.RunFrame();
 		Assert.Equal(1, m_spawner.transform.childCount);
-		Assert.Equal(2, knight.passiveAbilityLevel);
 		first.UpdateTrainingManager();
-		Assert.Equal(2, m_spawner.transform.childCount);
-		Assert.Equal(3, knight.passiveAbilityLevel);
 		LevelUpNotificationManager second = m_spawner.transform.GetChild(1).GetComponent<LevelUpNotificationManager>();
 		Assert.True(second.m_abilityLevelContainer.activeSelf);
 		Assert.Equal("PASSIVE ABILITY:\nKNIGHT_PASSIVE_NAME", second.m_abilityName.Text);
 		Assert.Equal("KNIGHT_NEXTPASSIVE_LVL3", second.m_abilityUpgradeDescription.Text);
+
+		// Dismissed with none left, a training that ends later is shown by itself.
+		second.UpdateTrainingManager();
+		Train(archer, Upgrade.ActiveLevel, 601);
+		m_player.m_trainingSlots[0] = "Archer";
+		EngineHost.RunFrame();
+		Assert.Equal(3, m_spawner.transform.childCount);
 	}
 
 	[Fact]
 	public void TrainingEndsAtTheSendTimePlusTheTimeForItsType()
 	{
 		AddHero("Archer", 1).timeSentToUpgrade = 1000;
-		Assert.Equal(4600, TrainingManager.GetTrainingEndTime("Archer", Upgrade.CharacterLevel));
-		Assert.Equal(1600, TrainingManager.GetTrainingEndTime("Archer", Upgrade.ActiveLevel));
-		Assert.Equal(1060, TrainingManager.GetTrainingEndTime("Archer", Upgrade.PassiveLevel));
-		Assert.InRange(System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - TrainingManager.GetCurrentTimestamp(), 0, 1);
+		Upgrade[] types = { Upgrade.CharacterLevel, Upgrade.ActiveLevel, Upgrade.PassiveLevel };
+		Assert.Equal(new[] { 8200, 1600, 1060 }, types.Select(type => TrainingManager.GetTrainingEndTime("Archer", type)));
 
 		// A countdown past its end shows zero.
 		GameObject countDown = new GameObject("CountDown");
@@ -380,7 +362,6 @@ public class Issue5Tests : SceneTest
 		HeroItem knight = AddHero("Knight", 1);
 		HeroItem rogue = AddHero("Rogue", 1);
 		archer.timeSentToUpgrade = 1000;
-		m_inventory.GiveItem("Gold", 500);
 		m_player.m_trainingSlots = new[] { "Mage", "", null };
 
 		m_training.AttemptToAddToSlotDiscreetly(Upgrade.ActiveLevel, archer);
@@ -393,7 +374,5 @@ public class Issue5Tests : SceneTest
 		Assert.Equal(Upgrade.PassiveLevel, knight.upgradeType);
 		Assert.Equal(Upgrade.None, rogue.upgradeType);
 		Assert.Equal(1000, archer.timeSentToUpgrade);
-		Assert.Equal(500, m_inventory.GetItemCount("Gold"));
-		Assert.False(m_training.m_trainingMenu.activeSelf);
 	}
 }

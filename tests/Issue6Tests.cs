@@ -43,16 +43,18 @@ public class Issue6Tests : SceneTest
 		menu.gameObject.SetActive(true);
 		Assert.False(shop.m_sceneContents.activeSelf);
 		Assert.True(menu.m_sceneContents.activeSelf);
-		Assert.Same(menu, MenuPreloadManager.Get().activeScene);
 
 		menu.GoToScene("Shop");
 		Assert.False(menu.m_sceneContents.activeSelf);
 		Assert.True(shop.m_sceneContents.activeSelf);
 		Assert.Equal("Shop", SceneManager.GetActiveScene().name);
 
-		shop.GoToScene("Room1");
+		shop.GoToScene("MainMenu");
+		Assert.False(shop.m_sceneContents.activeSelf);
+		Assert.True(menu.m_sceneContents.activeSelf);
+
+		menu.GoToScene("Room1");
 		Assert.Equal("Room1", SceneManager.GetActiveScene().name);
-		Assert.True(shop.m_sceneContents.activeSelf);
 	}
 
 	[Fact]

@@ -239,7 +239,6 @@ public class Issue7Tests : SceneTest, System.IDisposable
 		Animator animator = flip.AddComponent<Animator>();
 		var queue = flip.AddComponent<AnimationQueue>();
 		queue.m_playOnStart = false;
-		queue.m_destroyWhenDone = false;
 		queue.m_animations = Anim("Flip", 0.1f);
 		bool restarted = false;
 		queue.m_onFinished.AddListener(() => restarted = true);

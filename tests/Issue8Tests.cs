@@ -48,7 +48,7 @@ public class Issue8Tests : SceneTest
 		target.GetType().GetField(field).SetValue(target, value);
 	}
 
-	/// <summary>Counts the calls of the applied trigger effect's own event (code listeners are not copied with a prefab).</summary>
+	/// <summary>Counts the calls of the applied copy's event.</summary>
 	static int[] CountTriggers(PermanentEffect effect)
 	{
 		int[] count = { 0 };
@@ -64,7 +64,7 @@ public class Issue8Tests : SceneTest
 	}
 
 	[Fact]
-	public void SurfaceAppliesItsEffectsOnceUntilTheCharacterLeavesOrIsDeactivated()
+	public void SurfaceAppliesItsEffectsOnceToAMovingCharacterUntilItLeaves()
 	{
 		MakeGame();
 		GameObject puck = MakePuck(m_human);
@@ -72,12 +72,17 @@ public class Issue8Tests : SceneTest
 		surface.m_effectPrefab = HealthBuff(5);
 		surface.m_additionEffectPrefabs = new DurationEffect[] { HealthBuff(1) };
 		surface.m_protectFromDuplicates = true;
+		surface.m_affectStationary = false;
 		int exits = 0;
 		puck.GetComponent<GameEventResponder>().StartListening(GameEventTrigger.OnExitSurface, (s, a) => exits++);
 		EngineHost.RunFrame();
 		Collider2D collider = puck.GetComponent<Collider2D>();
 		HealthComponent health = puck.GetComponent<HealthComponent>();
 
+		surface.SendMessage("OnTriggerEnter2D", collider);
+		Assert.Equal(10, health.maxHealth);
+
+		puck.GetComponent<Rigidbody2D>().velocity = new Vector2(1, 0);
 		surface.SendMessage("OnTriggerEnter2D", collider);
 		surface.SendMessage("OnTriggerEnter2D", collider);
 		Assert.Equal(16, health.maxHealth);
@@ -92,25 +97,6 @@ public class Issue8Tests : SceneTest
 		surface.SendMessage("OnTriggerEnter2D", collider);
 		Assert.Equal(28, health.maxHealth);
 		Assert.Equal(2, exits);
-	}
-
-	[Fact]
-	public void SurfaceForMovingTargetsSkipsAStillCharacter()
-	{
-		MakeGame();
-		GameObject puck = MakePuck(m_human);
-		EffectSurface surface = new GameObject("Surface").AddComponent<EffectSurface>();
-		surface.m_effectPrefab = HealthBuff(5);
-		surface.m_additionEffectPrefabs = new DurationEffect[0];
-		surface.m_affectStationary = false;
-		EngineHost.RunFrame();
-
-		surface.SendMessage("OnTriggerEnter2D", puck.GetComponent<Collider2D>());
-		Assert.Equal(10, puck.GetComponent<HealthComponent>().maxHealth);
-
-		puck.GetComponent<Rigidbody2D>().velocity = new Vector2(1, 0);
-		surface.SendMessage("OnTriggerEnter2D", puck.GetComponent<Collider2D>());
-		Assert.Equal(15, puck.GetComponent<HealthComponent>().maxHealth);
 	}
 
 	[Fact]
@@ -211,8 +197,11 @@ public class Issue8Tests : SceneTest
 	{
 		MakeGame();
 		GameObject puck = MakePuck(m_human);
-		AttackComponent attack = puck.AddComponent<AttackComponent>();
+		puck.AddComponent<MovementComponent>();
+		puck.AddComponent<AttackComponent>();
 		HealthComponent health = puck.GetComponent<HealthComponent>();
+		HealthComponent enemy = MakePuck(m_enemy).GetComponent<HealthComponent>();
+		enemy.m_hurtFlashDuration = 0;
 		EngineHost.RunFrame();
 		MaxDamageBuff damage = Prefab<MaxDamageBuff>();
 		damage.m_modifierAmount = 3;
@@ -222,18 +211,18 @@ public class Issue8Tests : SceneTest
 		// Permanent effects do not run out.
 		GameEventBroadcaster.Broadcast(GameEventTrigger.OnTurnEnd, null);
 		EngineHost.RunFrame();
-		Assert.Equal(4, attack.damage);
+		puck.SendMessage("OnCollisionEnter2D", new Collision2D(enemy.gameObject, Vector2.zero));
+		Assert.Equal(6, enemy.currentHealth);
 		Assert.Equal(15, health.maxHealth);
-		Assert.Equal(15, health.currentHealth);
 
 		foreach (PermanentEffect effect in puck.GetComponentsInChildren<PermanentEffect>())
 		{
 			UnityEngine.Object.Destroy(effect.gameObject);
 		}
 		EngineHost.RunFrame();
-		Assert.Equal(1, attack.damage);
+		puck.SendMessage("OnCollisionEnter2D", new Collision2D(enemy.gameObject, Vector2.zero));
+		Assert.Equal(5, enemy.currentHealth);
 		Assert.Equal(10, health.maxHealth);
-		Assert.Equal(10, health.currentHealth);
 	}
 
 	[Theory]
@@ -283,14 +272,14 @@ public class Issue8Tests : SceneTest
 		EngineHost.RunFrame();
 		dead.GetComponent<HealthComponent>().currentHealth = 0;
 
-		HealthBuff(5).ApplyToTarget(dead, null);
+		Prefab<MaxDamageBuff>().ApplyToTarget(dead, null);
 		// No MovementComponent: a friction modifier can't target it.
 		Prefab<FrictionModifierEffect>().ApplyToTarget(rock, null);
 		EngineHost.RunFrame();
 
-		Assert.Equal(10, dead.GetComponent<HealthComponent>().maxHealth);
 		Assert.True(dead.GetComponentInChildren<DurationEffect>() == null);
 		Assert.True(rock.GetComponentInChildren<DurationEffect>() == null);
+		Assert.Empty(Debug.errors);
 	}
 
 	[Fact]

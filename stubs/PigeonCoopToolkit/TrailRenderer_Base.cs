@@ -13,13 +13,10 @@ namespace PigeonCoopToolkit.Effects.Trails
 
 	/// <summary>
 	/// Each Update in which its object has moved, adds a point at the object's position with two edges
-	/// width/2 either side of it, across the direction of motion. Keeps the newest maxPoints points.
+	/// half a unit either side of it, across the direction of motion.
 	/// </summary>
 	public class TrailRenderer_Base : MonoBehaviour
 	{
-		public float width = 1f;
-		public int maxPoints = 50;
-
 		private readonly List<Vector3> m_edges = new List<Vector3>();
 		private PCTrail m_trail;
 		private Vector3 m_lastPosition;
@@ -44,7 +41,7 @@ namespace PigeonCoopToolkit.Effects.Trails
 				return;
 			}
 
-			Vector3 side = new Vector3(-motion.y, motion.x, 0f).normalized * (width * 0.5f);
+			Vector3 side = new Vector3(-motion.y, motion.x, 0f).normalized * 0.5f;
 			if (m_edges.Count == 0)
 			{
 				// The first movement also records where the trail began.
@@ -53,10 +50,6 @@ namespace PigeonCoopToolkit.Effects.Trails
 			}
 			m_edges.Add(position + side);
 			m_edges.Add(position - side);
-			while (m_edges.Count > 2 * Mathf.Max(maxPoints, 1))
-			{
-				m_edges.RemoveRange(0, 2);
-			}
 			m_lastPosition = position;
 
 			if (m_trail == null)

@@ -35,10 +35,9 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
 		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 	}
 
@@ -78,25 +77,6 @@ namespace UnityEngine
 			return coroutine;
 		}
 
-		public void StopCoroutine(Coroutine coroutine)
-		{
-			if (coroutine != null)
-			{
-				coroutine.m_done = true;
-			}
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in EngineHost.s_coroutines)
-			{
-				if (c.m_routine == routine)
-				{
-					c.m_done = true;
-				}
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in EngineHost.s_coroutines)
@@ -109,12 +89,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction
-	{
-	}
-
 	/// <summary>Waits in game time (scaled by Time.timeScale).</summary>
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float m_seconds;
 
@@ -136,18 +112,17 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A running routine. It waits one frame for `yield return null` (or anything else), the given time for
-	/// WaitForSeconds / WaitForSecondsRealtime, and the end of another Coroutine yielded.
+	/// A running routine. It waits one frame for `yield return null` (or anything else), and the given time for
+	/// WaitForSeconds / WaitForSecondsRealtime.
 	/// </summary>
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour m_owner;
-		internal readonly IEnumerator m_routine;
+		private readonly IEnumerator m_routine;
 		internal bool m_done;
 		private int m_lastFrame;
 		private double m_until;
 		private bool m_realtime;
-		private Coroutine m_waitFor;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -159,12 +134,11 @@ namespace UnityEngine
 		internal void Step()
 		{
 			double now = m_realtime ? Time.s_realtime : Time.s_time;
-			if (m_done || m_lastFrame == Time.frameCount && m_lastFrame > 0 || now < m_until - 1e-6 || m_waitFor != null && !m_waitFor.m_done)
+			if (m_done || m_lastFrame == Time.frameCount && m_lastFrame > 0 || now < m_until - 1e-6)
 			{
 				return;
 			}
 			m_lastFrame = Time.frameCount;
-			m_waitFor = null;
 			m_realtime = false;
 			m_until = 0;
 			if (!m_routine.MoveNext())
@@ -180,9 +154,6 @@ namespace UnityEngine
 				case WaitForSecondsRealtime w:
 					m_realtime = true;
 					m_until = Time.s_realtime + w.m_seconds;
-					break;
-				case Coroutine c:
-					m_waitFor = c;
 					break;
 			}
 		}

@@ -10,19 +10,13 @@ namespace UnityEngine.Events
 
 	/// <summary>Listeners added in code are not serialized, so an instantiated copy starts with none.</summary>
 	[Serializable]
-	public abstract class UnityEventBase
-	{
-		public abstract void RemoveAllListeners();
-	}
-
-	[Serializable]
-	public class UnityEvent : UnityEventBase
+	public class UnityEvent
 	{
 		private readonly List<UnityAction> m_calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { m_calls.Add(call); }
 		public void RemoveListener(UnityAction call) { m_calls.Remove(call); }
-		public override void RemoveAllListeners() { m_calls.Clear(); }
+		public void RemoveAllListeners() { m_calls.Clear(); }
 
 		/// <summary>Calls the listeners in the order added; a listener may add or remove listeners meanwhile.</summary>
 		public void Invoke()
@@ -35,13 +29,12 @@ namespace UnityEngine.Events
 	}
 
 	[Serializable]
-	public class UnityEvent<T0> : UnityEventBase
+	public class UnityEvent<T0>
 	{
 		private readonly List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) { m_calls.Add(call); }
 		public void RemoveListener(UnityAction<T0> call) { m_calls.Remove(call); }
-		public override void RemoveAllListeners() { m_calls.Clear(); }
 
 		public void Invoke(T0 arg0)
 		{
@@ -53,13 +46,11 @@ namespace UnityEngine.Events
 	}
 
 	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
+	public class UnityEvent<T0, T1>
 	{
 		private readonly List<UnityAction<T0, T1>> m_calls = new List<UnityAction<T0, T1>>();
 
 		public void AddListener(UnityAction<T0, T1> call) { m_calls.Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { m_calls.Remove(call); }
-		public override void RemoveAllListeners() { m_calls.Clear(); }
 
 		public void Invoke(T0 arg0, T1 arg1)
 		{

@@ -17,10 +17,6 @@ namespace UnityEngine
 		private readonly Transform m_transform;
 		private readonly string m_sceneName;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -108,19 +104,19 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		/// <summary>Depth first, this object first; inactive objects are skipped unless includeInactive.</summary>
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		/// <summary>Depth first, this object first; inactive objects are skipped.</summary>
+		public T GetComponentInChildren<T>()
 		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			var result = new List<T>();
 			foreach (GameObject go in Subtree())
 			{
-				if (includeInactive || go.activeInHierarchy)
+				if (go.activeInHierarchy)
 				{
 					result.AddRange(go.GetComponents<T>());
 				}
@@ -143,11 +139,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the method of that name (private too) on every MonoBehaviour of this object.</summary>
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in m_components.ToArray())

@@ -7,37 +7,19 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>Nothing is heard: playing only sets isPlaying and records the clip in lastPlayedClip (a host member).</summary>
+	/// <summary>Nothing is heard: playing and stopping do nothing.</summary>
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public float volume = 1f;
-		public bool loop;
-
-		public bool isPlaying { get; private set; }
-
-		/// <summary>The clip of the last Play or PlayOneShot (not Unity's; for tests).</summary>
-		public AudioClip lastPlayedClip { get; private set; }
-
 		public void Play()
 		{
-			isPlaying = clip != null;
-			lastPlayedClip = clip;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
-		}
-
-		public void PlayOneShot(AudioClip oneShot)
-		{
-			PlayOneShot(oneShot, 1f);
 		}
 
 		public void PlayOneShot(AudioClip oneShot, float volumeScale)
 		{
-			lastPlayedClip = oneShot;
 		}
 	}
 
@@ -66,27 +48,10 @@ namespace UnityEngine
 		}
 	}
 
-	public class Renderer : Component
+	public class MeshRenderer : Component
 	{
 		[SerializeField] private Material m_material;
 		private bool m_ownsMaterial;
-		[SerializeField] private bool m_enabled = true;
-
-		public bool enabled
-		{
-			get { return m_enabled; }
-			set { m_enabled = value; }
-		}
-
-		public Material sharedMaterial
-		{
-			get { return m_material; }
-			set
-			{
-				m_material = value;
-				m_ownsMaterial = false;
-			}
-		}
 
 		/// <summary>The first read copies the shared material for this renderer alone; later reads return that copy.</summary>
 		public Material material
@@ -106,10 +71,6 @@ namespace UnityEngine
 				m_ownsMaterial = true;
 			}
 		}
-	}
-
-	public class MeshRenderer : Renderer
-	{
 	}
 
 	public class TextMesh : Component

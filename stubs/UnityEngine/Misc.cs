@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal static double s_realtime;
 
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
 
 		public static float time
@@ -25,14 +24,15 @@ namespace UnityEngine
 			get { return 0.02f * timeScale; }
 		}
 
-		public static float unscaledDeltaTime
+		/// <summary>The length of the one fixed step of each frame, before timeScale.</summary>
+		public static float fixedDeltaTime
 		{
 			get { return 0.02f; }
 		}
 
-		public static float realtimeSinceStartup
+		public static float unscaledDeltaTime
 		{
-			get { return (float)s_realtime; }
+			get { return 0.02f; }
 		}
 
 		internal static void Advance()
@@ -48,7 +48,6 @@ namespace UnityEngine
 			s_realtime = 0;
 			frameCount = 0;
 			timeScale = 1f;
-			fixedDeltaTime = 0.02f;
 		}
 	}
 
@@ -195,11 +194,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value)
 		{
 			s_values[key] = value;
-		}
-
-		public static bool HasKey(string key)
-		{
-			return s_values.ContainsKey(key);
 		}
 
 		public static void DeleteAll()

@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Base of everything the engine owns. A destroyed object compares equal to null (==, Equals and bool).
+	/// Base of everything the engine owns. A destroyed object compares equal to null (== and Equals).
 	/// </summary>
 	public class Object
 	{
@@ -19,11 +19,6 @@ namespace UnityEngine
 		{
 			get { return m_name; }
 			set { m_name = value; }
-		}
-
-		public static implicit operator bool(Object o)
-		{
-			return !IsNull(o);
 		}
 
 		public static bool operator ==(Object a, Object b)
@@ -70,11 +65,6 @@ namespace UnityEngine
 			EngineHost.ScheduleDestroy(obj);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			EngineHost.DestroyNow(obj);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return Clone(original, null, true, null, null);
@@ -89,11 +79,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
 		{
 			return Clone(original, parent, worldPositionStays, null, null);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return Clone(original, null, true, position, rotation);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object

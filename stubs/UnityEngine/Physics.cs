@@ -5,7 +5,7 @@ namespace UnityEngine
 	/// The fixed step: each non-kinematic Rigidbody2D on a live object moves by velocity * dt, then slows by its drag
 	/// (velocity *= 1 / (1 + drag * dt)). Contacts are not detected; the host sends the contact messages.
 	/// </summary>
-	public static class Physics2D
+	internal static class Physics2D
 	{
 		internal static void Step(float dt)
 		{
@@ -35,12 +35,6 @@ namespace UnityEngine
 		[field: SerializeField] public bool isKinematic { get; set; }
 		[field: SerializeField] public bool useAutoMass { get; set; }
 
-		public Vector2 position
-		{
-			get { return transform.position; }
-			set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-		}
-
 		/// <summary>An instant push: velocity += force / mass.</summary>
 		public void AddForce(Vector2 force)
 		{
@@ -50,10 +44,7 @@ namespace UnityEngine
 
 	public enum ForceMode
 	{
-		Force = 0,
 		Impulse = 1,
-		VelocityChange = 2,
-		Acceleration = 5,
 	}
 
 	/// <summary>Holds its velocity; the 2D step does not move it.</summary>
@@ -62,31 +53,16 @@ namespace UnityEngine
 		[field: SerializeField] public Vector3 velocity { get; set; }
 		[field: SerializeField] public float mass { get; set; } = 1f;
 
-		/// <summary>Impulse: velocity += force / mass; Force and Acceleration act over one fixed step.</summary>
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		/// <summary>An impulse (the only mode the scripts use): velocity += force / mass.</summary>
+		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			float scale = mode == ForceMode.Impulse || mode == ForceMode.Force ? 1f / mass : 1f;
-			if (mode == ForceMode.Force || mode == ForceMode.Acceleration)
-			{
-				scale *= Time.fixedDeltaTime;
-			}
-			velocity += force * scale;
+			velocity += force / mass;
 		}
 	}
 
 	public class PhysicsMaterial2D : Object
 	{
 		public float bounciness;
-		public float friction = 0.4f;
-
-		public PhysicsMaterial2D()
-		{
-		}
-
-		public PhysicsMaterial2D(string name)
-		{
-			this.name = name;
-		}
 	}
 
 	public class Collider2D : Behaviour
@@ -97,12 +73,10 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
 	}
 
 	public class CircleCollider2D : Collider2D
 	{
-		public float radius = 0.5f;
 	}
 
 	public class EdgeCollider2D : Collider2D
@@ -119,15 +93,9 @@ namespace UnityEngine
 	{
 		[SerializeField] private Vector2[][] m_paths = { new Vector2[0] };
 
-		public int pathCount
-		{
-			get { return m_paths.Length; }
-			set { System.Array.Resize(ref m_paths, value); }
-		}
-
 		public Vector2[] GetPath(int index)
 		{
-			return m_paths[index] ?? new Vector2[0];
+			return m_paths[index];
 		}
 
 		public void SetPath(int index, Vector2[] points)
@@ -168,10 +136,5 @@ namespace UnityEngine
 		}
 
 		public GameObject gameObject { get; }
-
-		public Transform transform
-		{
-			get { return gameObject.transform; }
-		}
 	}
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
 		private Transform m_parent;
 		private Vector3 m_localPosition;
 		private Quaternion m_localRotation = Quaternion.identity;
-		private Vector3 m_localScale = Vector3.one;
+		private Vector3 m_localScale = new Vector3(1f, 1f, 1f);
 
 		internal Transform()
 		{
@@ -23,7 +23,7 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return m_parent; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
 		public Vector3 localPosition
@@ -78,20 +78,12 @@ namespace UnityEngine
 			m_localRotation = m_localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
 		}
 
+		/// <summary>Keeps the world position. Sends OnEnable/OnDisable if activity changes.</summary>
 		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
-		/// <summary>With worldPositionStays the world position is kept, else the local one. Sends OnEnable/OnDisable if activity changes.</summary>
-		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			Vector3 world = position;
 			SetParentQuietly(newParent);
-			if (worldPositionStays)
-			{
-				position = world;
-			}
+			position = world;
 			EngineHost.Refresh(gameObject);
 		}
 
@@ -108,19 +100,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A direct child by name, or a path of names separated by '/'.</summary>
+		/// <summary>A direct child by name.</summary>
 		public Transform Find(string name)
 		{
-			Transform current = this;
-			foreach (string part in name.Split('/'))
-			{
-				current = current.m_children.Find(child => child.name == part);
-				if (current == null)
-				{
-					return null;
-				}
-			}
-			return current;
+			return m_children.Find(child => child.name == name);
 		}
 
 		public Transform FindChild(string name)

@@ -11,7 +11,7 @@ public class TransitionDelegate : MonoBehaviour
 
 	private Animator m_animator;
 
-	void Awake()
+	protected virtual void Awake()
 	{
 		m_animator = GetComponent<Animator>();
 	}

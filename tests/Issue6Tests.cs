@@ -69,6 +69,32 @@ public class Issue6Tests : SceneTest
 	}
 
 	[Fact]
+	public void RoomTransitionPlaysThenTheTransitionManagerLoadsTheRoom()
+	{
+		new GameObject("Player").AddComponent<PlayerInfo>();
+		new GameObject("Inventory").AddComponent<InventoryManager>();
+		var fade = new GameObject("Fade").AddComponent<Animator>();
+		var manager = new GameObject("Transitions").AddComponent<Animator>();
+		manager.gameObject.AddComponent<TransitionManager>();
+		RoomLoader loader = new GameObject("Loader").AddComponent<RoomLoader>();
+		loader.m_roomTransition = fade.gameObject.AddComponent<TransitionDelegate>();
+		loader.m_numberOfTutorialLevels = 0;
+		loader.m_rooms.Add("Room0");
+
+		loader.TransitionToRoom();
+		Assert.Equal("Transition", fade.currentState);
+		EngineHost.RunFrames(45);
+		Assert.Null(manager.currentState);
+
+		EngineHost.RunFrames(10);
+		Assert.Equal("Transition", manager.currentState);
+		Assert.NotEqual("Room0", SceneManager.GetActiveScene().name);
+
+		EngineHost.RunFrames(55);
+		Assert.Equal("Room0", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
 	public void StorePanelShowsItsProductAndBuysUnpaid()
 	{
 		var icon = new Sprite();

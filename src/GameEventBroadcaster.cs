@@ -8,41 +8,38 @@ using UnityEngine.Events;
 /// </summary>
 public static class GameEventBroadcaster
 {
-	private static Dictionary<GameEventTrigger, List<UnityAction<GameObject, GameEventArgs>>> s_listeners = new Dictionary<GameEventTrigger, List<UnityAction<GameObject, GameEventArgs>>>();
+	private static Dictionary<GameEventTrigger, GameEvent> s_listeners = new Dictionary<GameEventTrigger, GameEvent>();
 
 	public static void StartListening(GameEventTrigger trigger, UnityAction<GameObject, GameEventArgs> listener)
 	{
-		List<UnityAction<GameObject, GameEventArgs>> listeners;
+		GameEvent listeners;
 		if (!s_listeners.TryGetValue(trigger, out listeners))
 		{
-			listeners = new List<UnityAction<GameObject, GameEventArgs>>();
+			listeners = new GameEvent();
 			s_listeners.Add(trigger, listeners);
 		}
-		listeners.Add(listener);
+		listeners.AddListener(listener);
 	}
 
 	public static void StopListening(GameEventTrigger trigger, UnityAction<GameObject, GameEventArgs> listener)
 	{
-		List<UnityAction<GameObject, GameEventArgs>> listeners;
+		GameEvent listeners;
 		if (s_listeners.TryGetValue(trigger, out listeners))
 		{
-			listeners.Remove(listener);
+			listeners.RemoveListener(listener);
 		}
 	}
 
 	/// <summary>
-	/// Calls the listeners over a copy, so a listener may start or stop listening from inside its
-	/// call.
+	/// Calls every listener of the trigger; the event calls them over a copy, so a listener may
+	/// start or stop listening from inside its call.
 	/// </summary>
 	public static void Broadcast(GameEventTrigger trigger, GameObject sender, GameEventArgs args = null)
 	{
-		List<UnityAction<GameObject, GameEventArgs>> listeners;
+		GameEvent listeners;
 		if (s_listeners.TryGetValue(trigger, out listeners))
 		{
-			foreach (var listener in listeners.ToArray())
-			{
-				listener(sender, args);
-			}
+			listeners.Invoke(sender, args);
 		}
 	}
 }

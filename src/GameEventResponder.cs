@@ -7,40 +7,37 @@ using UnityEngine.Events;
 /// </summary>
 public class GameEventResponder : MonoBehaviour
 {
-	private Dictionary<GameEventTrigger, List<UnityAction<GameObject, GameEventArgs>>> m_listeners = new Dictionary<GameEventTrigger, List<UnityAction<GameObject, GameEventArgs>>>();
+	private Dictionary<GameEventTrigger, GameEvent> m_listeners = new Dictionary<GameEventTrigger, GameEvent>();
 
 	public void StartListening(GameEventTrigger trigger, UnityAction<GameObject, GameEventArgs> listener)
 	{
-		List<UnityAction<GameObject, GameEventArgs>> listeners;
+		GameEvent listeners;
 		if (!m_listeners.TryGetValue(trigger, out listeners))
 		{
-			listeners = new List<UnityAction<GameObject, GameEventArgs>>();
+			listeners = new GameEvent();
 			m_listeners.Add(trigger, listeners);
 		}
-		listeners.Add(listener);
+		listeners.AddListener(listener);
 	}
 
 	public void StopListening(GameEventTrigger trigger, UnityAction<GameObject, GameEventArgs> listener)
 	{
-		List<UnityAction<GameObject, GameEventArgs>> listeners;
+		GameEvent listeners;
 		if (m_listeners.TryGetValue(trigger, out listeners))
 		{
-			listeners.Remove(listener);
+			listeners.RemoveListener(listener);
 		}
 	}
 
 	/// <summary>
-	/// Calls this object's listeners (over a copy), then broadcasts the same trigger globally.
+	/// Calls this object's listeners, then broadcasts the same trigger globally.
 	/// </summary>
 	public void TriggerEvent(GameEventTrigger trigger, GameObject sender, GameEventArgs args = null)
 	{
-		List<UnityAction<GameObject, GameEventArgs>> listeners;
+		GameEvent listeners;
 		if (m_listeners.TryGetValue(trigger, out listeners))
 		{
-			foreach (var listener in listeners.ToArray())
-			{
-				listener(sender, args);
-			}
+			listeners.Invoke(sender, args);
 		}
 		GameEventBroadcaster.Broadcast(trigger, sender, args);
 	}

@@ -51,6 +51,7 @@ namespace UnityEngine.Events
 		private readonly List<UnityAction<T0, T1>> m_calls = new List<UnityAction<T0, T1>>();
 
 		public void AddListener(UnityAction<T0, T1> call) { m_calls.Add(call); }
+		public void RemoveListener(UnityAction<T0, T1> call) { m_calls.Remove(call); }
 
 		public void Invoke(T0 arg0, T1 arg1)
 		{

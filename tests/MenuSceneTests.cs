@@ -4,9 +4,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 6: menu scene preloading and the store panel.
+/// Menu scene preloading and the store panel.
 /// </summary>
-public class Issue6Tests : SceneTest
+public class MenuSceneTests : SceneTest
 {
 	/// <summary>Counts how often its object is shown.</summary>
 	class ShowCounter : MonoBehaviour

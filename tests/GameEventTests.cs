@@ -5,9 +5,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 3: the game events and shared helpers, through the pressure plate and the inventory amount display.
+/// The game events and shared helpers, through the pressure plate and the inventory amount display.
 /// </summary>
-public class Issue3Tests : SceneTest
+public class GameEventTests : SceneTest
 {
 	private int m_triggered;
 	private int m_untriggered;

@@ -1,12 +1,12 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static Issue7Scene;
+using static RoomScene;
 using static OnHitSwitch.SwitchTypes;
 using static ShootProjectileDirect.ShootProjectileType;
 
-/// <summary>Issue 7: the room's pieces (walls, hole, switches, shooter, cog, edge circle, fling).</summary>
-public class Issue7LevelTests : SceneTest, System.IDisposable
+/// <summary>The room's pieces (walls, hole, switches, shooter, cog, edge circle, fling).</summary>
+public class LevelPieceTests : SceneTest, System.IDisposable
 {
 	private int m_switchHits;
 

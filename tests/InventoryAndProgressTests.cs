@@ -4,14 +4,14 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 4: the inventory, the player's info and party, and the balance tables, as the menus and rooms use them.
+/// The inventory, the player's info and party, and the balance tables, as the menus and rooms use them.
 /// </summary>
-public class Issue4Tests : SceneTest
+public class InventoryAndProgressTests : SceneTest
 {
 	readonly InventoryManager m_inventory;
 	readonly PlayerInfo m_player;
 
-	public Issue4Tests()
+	public InventoryAndProgressTests()
 	{
 		m_inventory = new GameObject("Inventory").AddComponent<InventoryManager>();
 		m_player = new GameObject("Player").AddComponent<PlayerInfo>();

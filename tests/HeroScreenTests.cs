@@ -6,9 +6,9 @@ using Xunit;
 using Upgrade = HeroItem.UpgradeType;
 
 /// <summary>
-/// Issue 5: the hero selection screen, the character sheet, level-up notifications and training.
+/// The hero selection screen, the character sheet, level-up notifications and training.
 /// </summary>
-public class Issue5Tests : SceneTest
+public class HeroScreenTests : SceneTest
 {
 	readonly InventoryManager m_inventory;
 	readonly PlayerInfo m_player;
@@ -20,7 +20,7 @@ public class Issue5Tests : SceneTest
 	static readonly int[] s_attack = { 10, 12, 15, 20, 26 };
 	static readonly int[] s_health = { 100, 110, 125, 150, 180 };
 
-	public Issue5Tests()
+	public HeroScreenTests()
 	{
 		m_inventory = new GameObject("Inventory").AddComponent<InventoryManager>();
 		m_player = new GameObject("Player").AddComponent<PlayerInfo>();

@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static GameEventTrigger;
-using static Issue7Scene;
+using static RoomScene;
 
 /// <summary>Small builders for the room's tests.</summary>
-static class Issue7Scene
+static class RoomScene
 {
 	/// <summary>A game with a human and an enemy player, plus the audio and the camera rig a death needs.</summary>
 	public static Game MakeGame()
@@ -65,8 +65,8 @@ static class Issue7Scene
 	}
 }
 
-/// <summary>Issue 7: health, turns, per-turn physics, the room and its chests. No test may log an error.</summary>
-public class Issue7Tests : SceneTest, System.IDisposable
+/// <summary>Health, turns, per-turn physics, the room and its chests. No test may log an error.</summary>
+public class RoomGameTests : SceneTest, System.IDisposable
 {
 	public void Dispose()
 	{

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 8: the effect base classes and the surfaces, effects and triggered effects built on them.
+/// The effect base classes and the surfaces, effects and triggered effects built on them.
 /// </summary>
-public class Issue8Tests : SceneTest
+public class EffectTests : SceneTest
 {
 	Player m_human;
 	Player m_enemy;

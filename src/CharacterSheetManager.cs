@@ -927,6 +927,9 @@ public class CharacterSheetManager : MonoBehaviour
         Button levelUpButton = m_levelUpButton.GetComponent<Button>();
         levelUpButton.onClick.RemoveAllListeners();
 
+        Button levelUpToTrainingButton = m_levelUpToTrainingButton.GetComponent<Button>();
+        levelUpToTrainingButton.onClick.RemoveAllListeners();
+
         Button activeAbButton = m_activeAbilityButton.GetComponent<Button>();
         activeAbButton.onClick.RemoveAllListeners();
 

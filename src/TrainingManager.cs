@@ -31,6 +31,7 @@ public class TrainingManager : MonoBehaviour
 	public TextMeshProUGUI m_instructionText;
 	public TrainingSlotView[] m_slotViews;
 	public LevelUpNotificationSpawner m_levelUpNotificationSpawner;
+	public CharacterSheetManager m_characterSheet;
 
 	private HeroItem.UpgradeType m_upgradeType = HeroItem.UpgradeType.None;
 	private bool m_isTrainingMenuOpen = false;
@@ -146,6 +147,47 @@ public class TrainingManager : MonoBehaviour
 				hero.upgradeType = type;
 				return;
 			}
+		}
+	}
+
+	/// <summary>
+	/// A slot's button: sends the character sheet's hero into that slot for the upgrade the menu is
+	/// open for, paying the upgrade's gold cost at the hero's current level. A taken slot, a hero
+	/// already in training, or too little gold changes nothing.
+	/// </summary>
+	public void SendHeroToTraining(int slot)
+	{
+		HeroItem hero = m_characterSheet.activeCharacter;
+		string[] slots = PlayerInfo.Get().m_trainingSlots;
+		InventoryManager inventory = InventoryManager.Get();
+		int cost = GetUpgradeCost(hero, m_upgradeType);
+		if(!string.IsNullOrEmpty(slots[slot]) || hero.timeSentToUpgrade > 0 || inventory.GetItemCount("Gold") < cost)
+		{
+			return;
+		}
+
+		inventory.GiveItem("Gold", -cost);
+		hero.timeSentToUpgrade = GetCurrentTimestamp();
+		hero.upgradeType = m_upgradeType;
+		slots[slot] = hero.name;
+		SetTrainingSlots();
+		// Reloading the sheet shows the hero in training with its countdown and the gold left.
+		m_characterSheet.LoadCharacterSheet();
+	}
+
+	static int GetUpgradeCost(HeroItem hero, HeroItem.UpgradeType type)
+	{
+		UpgradeBalanceController costs = UpgradeBalanceController.Get();
+		switch(type)
+		{
+			case HeroItem.UpgradeType.CharacterLevel:
+				return costs.GetLevelCost("Stats", hero.heroLevel, hero.name);
+			case HeroItem.UpgradeType.ActiveLevel:
+				return costs.GetLevelCost("Active", hero.activeAbilityLevel, hero.name);
+			case HeroItem.UpgradeType.PassiveLevel:
+				return costs.GetLevelCost("Passive", hero.passiveAbilityLevel, hero.name);
+			default:
+				return 0;
 		}
 	}
 

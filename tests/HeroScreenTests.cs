@@ -140,6 +140,7 @@ public class HeroScreenTests : SceneTest
 		sheetObject.SetActive(false);
 		CharacterSheetManager sheet = sheetObject.AddComponent<CharacterSheetManager>();
 		sheet.m_trainingManager = m_training;
+		m_training.m_characterSheet = sheet;
 		sheet.m_buyCharacterManager = new GameObject("Buy").AddComponent<BuyCharacterManager>();
 		sheet.m_buyCharacterManager.m_heroDisplayPoint = new GameObject("Display").transform;
 		Fill(sheet);
@@ -295,6 +296,33 @@ public class HeroScreenTests : SceneTest
 		Assert.Equal("Knight", m_training.m_slotViews[0].m_portrait.sprite.name);
 		Assert.StartsWith("00:09:", Text(m_training.m_slotViews[0].m_countDown.gameObject));
 		Assert.False(m_training.m_slotViews[1].m_portrait.enabled);
+
+		// Too little gold for the active ability, then a taken slot: nothing changes.
+		m_training.upgradeType = Upgrade.ActiveLevel;
+		m_training.SendHeroToTraining(1);
+		Tap(sheet.m_levelUpButton);
+		m_training.SendHeroToTraining(0);
+		Assert.Equal(0, archer.timeSentToUpgrade);
+
+		// A free slot takes the level's 200 gold; the sheet shows the archer in training. Once there, a send does nothing.
+		m_training.SendHeroToTraining(1);
+		Assert.Equal(50, m_inventory.GetItemCount("Gold"));
+		m_inventory.GiveItem("Gold", 200);
+		m_training.SendHeroToTraining(2);
+		Assert.Equal(new[] { "Knight", "Archer", null }, m_player.m_trainingSlots);
+		Assert.Equal(Upgrade.CharacterLevel, archer.upgradeType);
+		Assert.True(sheet.m_inTrainingNotification.activeSelf);
+		EngineHost.RunFrame();
+		Assert.Matches("^(02:00:00|01:59:)", Text(sheet.m_trainingTimeRemaining));
+		Assert.Equal("Archer", m_training.m_slotViews[1].m_portrait.sprite.name);
+
+		// After three loads, one tap on the to-training button opens the menu once.
+		int opened = 0;
+		GameEventBroadcaster.StartListening(GameEventTrigger.OnTrainingMenuOpened, (sender, args) => opened++);
+		sheet.LoadCharacterSheet();
+		sheet.LoadCharacterSheet();
+		Tap(sheet.m_levelUpToTrainingButton);
+		Assert.Equal(1, opened);
 	}
 
 	[Fact]

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Deals its base damage plus any bonus to a character of another player that its puck hits on its
-/// owner's turn.
+/// Deals its base damage plus any bonus to anything with health that its puck hits on its owner's
+/// turn, except a character of the same player.
 /// </summary>
 public class AttackComponent : MonoBehaviour
 {
@@ -39,7 +39,7 @@ public class AttackComponent : MonoBehaviour
 		GameObject target = (GameObject)args["target"];
 		Character targetCharacter = target.GetComponent<Character>();
 		HealthComponent targetHealth = target.GetComponent<HealthComponent>();
-		if (targetCharacter == null || targetHealth == null || targetCharacter.IsAllied(m_character.owner))
+		if (targetHealth == null || (targetCharacter != null && targetCharacter.IsAllied(m_character.owner)))
 		{
 			return;
 		}

@@ -278,7 +278,7 @@ public class RoomGameTests : SceneTest, System.IDisposable
 	}
 
 	[Fact]
-	public void Chest_HoldsOffVictoryUntilKilled_ThenChestRewardsAndRoomAreRecorded()
+	public void Chest_HoldsOffVictoryUntilAHeroBreaksIt_ThenChestRewardsAndRoomAreRecorded()
 	{
 		Game game = MakeGame();
 		MakeInventory();
@@ -286,12 +286,14 @@ public class RoomGameTests : SceneTest, System.IDisposable
 		room.m_rewards = new[] { new Room.RoomReward { rewardId = "Gold", minAmount = 5, maxAmount = 5 } };
 		HealthComponent enemy = MakeCharacter(game.enemyPlayer);
 		HealthComponent chest = MakeChest(7);
+		HealthComponent hero = MakeCharacter(game.humanPlayer);
+		hero.gameObject.AddComponent<AttackComponent>();
 		EngineHost.RunFrame();
 
 		enemy.Kill();
 		EngineHost.RunFrame();
 		Assert.Equal(Game.EResult.Active, game.result);
-		chest.Damage(1, null);
+		Hit(hero, chest.gameObject);
 		EngineHost.RunFrame();
 		Assert.Equal(Game.EResult.Victory, game.result);
 		var chestItem = (CollectableItem)InventoryManager.Get().GetItem("Chest");

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A puck owned by a player. It joins its owner's characters when it starts with an owner set
-/// and whenever its owner is set later.
+/// and whenever its owner is set later, and leaves them, without counting as killed, when destroyed.
 /// </summary>
 public class Character : MonoBehaviour
 {
@@ -75,5 +75,9 @@ public class Character : MonoBehaviour
 	private void OnDestroy()
 	{
 		GameEventBroadcaster.StopListening(GameEventTrigger.OnTurnEnd, OnTurnEnd);
+		if (m_owner != null)
+		{
+			m_owner.characters.Remove(this);
+		}
 	}
 }

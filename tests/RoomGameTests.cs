@@ -228,6 +228,27 @@ public class RoomGameTests : SceneTest, System.IDisposable
 	}
 
 	[Fact]
+	public void SecondRoomOfTheSession_EndsInDefeatWhenItsLastHeroDies_NotWhenTheFirstIsLeft()
+	{
+		Game first = MakeGame();
+		Player human = first.humanPlayer;
+		HealthComponent leftAlive = MakeCharacter(human);
+		EngineHost.RunFrame();
+		UnityEngine.Object.Destroy(leftAlive.gameObject);
+		UnityEngine.Object.Destroy(first.gameObject);
+		EngineHost.RunFrame();
+		Assert.Equal(Game.EResult.Active, first.result);
+
+		Game second = new GameObject("Game").AddComponent<Game>();
+		second.m_humanPlayer = human;
+		second.m_enemyPlayer = first.enemyPlayer;
+		HealthComponent hero = MakeCharacter(human);
+		EngineHost.RunFrame();
+		hero.Kill();
+		Assert.Equal(Game.EResult.Defeat, second.result);
+	}
+
+	[Fact]
 	public void RestartRoom_StopsPhysics_AndPlaysTheFlipBoardToItsFinishedEvent()
 	{
 		new GameObject("GameSparks").AddComponent<GameSparksManager>();

@@ -3,11 +3,14 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Keeps the preloaded menu scenes that register with it and swaps between them without loading;
-/// any other scene is loaded as usual.
+/// Loads its menu scenes additively at Start, keeps those that register with it and swaps between
+/// them without loading; any other scene is loaded as usual.
 /// </summary>
 public class MenuPreloadManager : MonoBehaviour
 {
+	[Header("Menu scenes to preload")]
+	public string[] m_menuScenes;
+
 	private Dictionary<string, MenuPreloadChild> m_scenes = new Dictionary<string, MenuPreloadChild>();
 	private MenuPreloadChild m_activeScene;
 
@@ -26,6 +29,21 @@ public class MenuPreloadManager : MonoBehaviour
 	void Awake()
 	{
 		s_instance = this;
+	}
+
+	/// <summary>
+	/// The active scene is already loaded; each other menu scene registers, hidden, as it loads.
+	/// </summary>
+	void Start()
+	{
+		string activeSceneName = SceneManager.GetActiveScene().name;
+		foreach (string sceneName in m_menuScenes)
+		{
+			if (sceneName != activeSceneName)
+			{
+				SceneManager.LoadScene(sceneName, LoadSceneMode.Additive);
+			}
+		}
 	}
 
 	public void RegisterSceneInfo(string sceneName, MenuPreloadChild child)

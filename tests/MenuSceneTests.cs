@@ -19,28 +19,29 @@ public class MenuSceneTests : SceneTest
 		}
 	}
 
-	/// <summary>A menu scene's root, made in that scene and left inactive so it registers when the test activates it.</summary>
+	/// <summary>A menu scene's root, made in the scene active or loading; it registers once its contents are set.</summary>
 	static MenuPreloadChild MakeMenuScene(string sceneName)
 	{
-		SceneManager.LoadScene(sceneName);
 		var root = new GameObject(sceneName);
 		root.SetActive(false);
 		var contents = new GameObject(sceneName + "Contents");
 		contents.transform.parent = root.transform;
 		var child = root.AddComponent<MenuPreloadChild>();
 		child.m_sceneContents = contents;
+		root.SetActive(true);
 		return child;
 	}
 
 	[Fact]
 	public void PreloadedMenuScenesAreShownOneAtATime()
 	{
-		new GameObject("Preloader").AddComponent<MenuPreloadManager>();
-		MenuPreloadChild shop = MakeMenuScene("Shop");
+		SceneManager.LoadScene("MainMenu");
+		new GameObject("Preloader").AddComponent<MenuPreloadManager>().m_menuScenes = new[] { "MainMenu", "Shop" };
 		MenuPreloadChild menu = MakeMenuScene("MainMenu");
+		MenuPreloadChild shop = null;
+		EngineHost.RegisterScene("Shop", () => shop = MakeMenuScene("Shop"));
 
-		shop.gameObject.SetActive(true);
-		menu.gameObject.SetActive(true);
+		EngineHost.RunFrame();
 		Assert.False(shop.m_sceneContents.activeSelf);
 		Assert.True(menu.m_sceneContents.activeSelf);
 
@@ -61,7 +62,6 @@ public class MenuSceneTests : SceneTest
 	public void WithoutPreloaderASceneLoadsDirectly()
 	{
 		MenuPreloadChild menu = MakeMenuScene("MainMenu");
-		menu.gameObject.SetActive(true);
 
 		menu.GoToScene("Shop");
 

@@ -71,12 +71,18 @@ namespace UnityEngine
 			Resources.s_assets.Add(new KeyValuePair<string, Object>(path.Trim('/'), asset));
 		}
 
+		/// <summary>SceneManager.LoadScene(name, LoadSceneMode.Additive) runs build; the objects it makes belong to that scene.</summary>
+		public static void RegisterScene(string name, Action build)
+		{
+			SceneManager.s_builders[name] = build;
+		}
+
 		public static void SetPlatform(RuntimePlatform platform)
 		{
 			Application.platform = platform;
 		}
 
-		/// <summary>Drops every object without messages, and resets time, prefs, scene, application and resources.</summary>
+		/// <summary>Drops every object without messages, and resets time, prefs, scenes, application and resources.</summary>
 		public static void ClearScene()
 		{
 			foreach (GameObject go in s_objects)
@@ -93,6 +99,7 @@ namespace UnityEngine
 			Time.Reset();
 			PlayerPrefs.DeleteAll();
 			SceneManager.s_activeScene = SceneManager.DefaultScene;
+			SceneManager.s_builders.Clear();
 			Application.platform = RuntimePlatform.WindowsEditor;
 			Application.lastOpenedURL = null;
 			Resources.s_assets.Clear();

@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Made active in the scene (the scene active at creation). Under a prefab (EngineHost.MakePrefab) it is an
-	/// asset instead: it gets no messages and the frame loop skips it.
+	/// Made active in the scene (the scene active at creation, or the one loading additively). Under a prefab
+	/// (EngineHost.MakePrefab) it is an asset instead: it gets no messages and the frame loop skips it.
 	/// </summary>
 	public sealed class GameObject : Object
 	{
@@ -20,7 +20,7 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
-			m_sceneName = SceneManager.GetActiveScene().name;
+			m_sceneName = SceneManager.s_loadingScene ?? SceneManager.GetActiveScene().name;
 			m_transform = new Transform();
 			m_transform.m_gameObject = this;
 			m_components.Add(m_transform);

@@ -1,4 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): UnityEngine.SceneManagement, scenes known by name only.
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine.SceneManagement
 {
 	public struct Scene
@@ -16,14 +19,23 @@ namespace UnityEngine.SceneManagement
 		}
 	}
 
+	/// <summary>Only additive loads take a mode; LoadScene(name) is the single load.</summary>
+	public enum LoadSceneMode
+	{
+		Additive
+	}
+
 	/// <summary>
-	/// Keeps the active scene's name. LoadScene makes the named scene active; it neither builds nor clears
-	/// objects (the host builds what a test needs). New objects belong to the scene active when they are made.
+	/// Keeps the active scene's name. LoadScene(name) makes the named scene active; it neither builds nor clears
+	/// objects (the host builds what a test needs). An additive load builds what the host registered for the
+	/// scene. New objects belong to the scene active when they are made, or to the scene being loaded additively.
 	/// </summary>
 	public static class SceneManager
 	{
 		internal const string DefaultScene = "Main";
 		internal static string s_activeScene = DefaultScene;
+		internal static string s_loadingScene;
+		internal static readonly Dictionary<string, Action> s_builders = new Dictionary<string, Action>();
 
 		public static Scene GetActiveScene()
 		{
@@ -39,6 +51,14 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName)
 		{
 			s_activeScene = sceneName;
+		}
+
+		/// <summary>Runs the builder the host registered for the scene (EngineHost.RegisterScene); the active scene stays.</summary>
+		public static void LoadScene(string sceneName, LoadSceneMode mode)
+		{
+			s_loadingScene = sceneName;
+			s_builders[sceneName]();
+			s_loadingScene = null;
 		}
 	}
 }

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Holds the store's products, each an id with its icon and price text, and passes purchases to
-/// the app store.
+/// Holds the store's products, each an id with its icon, price text and the inventory item and
+/// amount it gives, and passes purchases to the app store.
 /// </summary>
 public class IAPStoreManager : MonoBehaviour
 {
@@ -14,6 +14,8 @@ public class IAPStoreManager : MonoBehaviour
 		public string m_productId;
 		public Sprite m_icon;
 		public string m_price;
+		public string m_itemName;
+		public int m_amount;
 	}
 
 	public Product[] m_products;
@@ -49,11 +51,20 @@ public class IAPStoreManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// onComplete gets the app store's answer: true only when the product was paid for.
+	/// onComplete gets the app store's answer: true only when the product was paid for, and then
+	/// the product's item has been given through InventoryManager.
 	/// </summary>
 	public void BuyProduct(string productId, UnityAction<bool> onComplete)
 	{
-		AppStore.Billing.Purchase(productId, paid => onComplete(paid));
+		AppStore.Billing.Purchase(productId, paid =>
+		{
+			if (paid)
+			{
+				Product product = FindProduct(productId);
+				InventoryManager.Get().GiveItem(product.m_itemName, product.m_amount);
+			}
+			onComplete(paid);
+		});
 	}
 
 	Product FindProduct(string productId)

@@ -95,7 +95,7 @@ public class MenuSceneTests : SceneTest
 	}
 
 	[Fact]
-	public void StorePanelShowsItsProductAndBuysUnpaid()
+	public void StorePanelShowsItsProductAndOnlyAPaidAnswerGivesIt()
 	{
 		var icon = new Sprite();
 		var store = new GameObject("Store").AddComponent<IAPStoreManager>();
@@ -103,7 +103,11 @@ public class MenuSceneTests : SceneTest
 		product.m_productId = "gems";
 		product.m_icon = icon;
 		product.m_price = "$0.99";
+		product.m_itemName = "Gems";
+		product.m_amount = 50;
 		store.m_products = new[] { product };
+		var inventory = new GameObject("Inventory").AddComponent<InventoryManager>();
+		EngineHost.RegisterResource("InventoryItems/Gems", EngineHost.MakePrefab("Gems").AddComponent<InventoryItem>().gameObject);
 
 		var overlayManager = new GameObject("OverlayManager").AddComponent<WaitForActionOverlay>();
 		overlayManager.m_overlay = new GameObject("Overlay");
@@ -132,6 +136,19 @@ public class MenuSceneTests : SceneTest
 		bool? answer = null;
 		store.BuyProduct("gems", paid => answer = paid);
 		Assert.False(answer);
+		Assert.Equal(0, inventory.GetItemCount("Gems"));
+
+		// The item is given before the caller hears the answer.
+		AppStore.Billing.answersPaid = true;
+		try
+		{
+			store.BuyProduct("gems", paid => answer = paid && inventory.GetItemCount("Gems") == 50);
+		}
+		finally
+		{
+			AppStore.Billing.answersPaid = false;
+		}
+		Assert.True(answer);
 	}
 
 	[Fact]

@@ -308,7 +308,6 @@ public class CharacterSheetManager : MonoBehaviour
         // The pip bars show ability levels 0 to 6 as a fraction of their full width.
         SetPips(m_activePips, m_activeCharacter.activeAbilityLevel);
         SetPips(m_passivePips, m_activeCharacter.passiveAbilityLevel);
-        SetUpgradeInfoLogButtons();
         // This runs after SetTrainingStatus. For a hero in training it returns early, so the
         // silenced state set there is kept.
         SetPurchaseBarAnimation();
@@ -671,6 +670,7 @@ public class CharacterSheetManager : MonoBehaviour
             return;
         }
 
+        m_passiveNextLevel.SetActive(true);
         TextMeshProUGUI nextLevelBar = m_passiveNextLevel.GetComponent<TextMeshProUGUI>();
         nextLevelBar.text = (m_activeCharacter.passiveAbilityLevel + 1).ToString();
     }
@@ -711,6 +711,7 @@ public class CharacterSheetManager : MonoBehaviour
             return;
         }
 
+        m_activeNextLevel.SetActive(true);
         TextMeshProUGUI nextLevelBar = m_activeNextLevel.GetComponent<TextMeshProUGUI>();
         nextLevelBar.text = (m_activeCharacter.activeAbilityLevel + 1).ToString();
     }
@@ -838,10 +839,15 @@ public class CharacterSheetManager : MonoBehaviour
         if(slot0Name != string.Empty && slot0Name != null && slot0Name != "None")
         {
             InventoryItem info = invManager.GetItemInfo(slot0Name);
-            EquipmentItem item = info.GetComponent<EquipmentItem>();
+            if(info == null)
+            {
+                // As in SetEquipmentImages, an item the inventory does not hold comes from its prefab.
+                info = Resources.Load<InventoryItem>("InventoryItems/Equipment/" + slot0Name);
+            }
+            EquipmentItem item = info == null ? null : info.GetComponent<EquipmentItem>();
 
-            // An equipped item with no EquipmentItem component is taken off the hero instead of
-            // adding a bonus.
+            // An equipped item that is not found, or has no EquipmentItem component, is taken off
+            // the hero instead of adding a bonus.
             if(item == null)
             {
                 m_activeCharacter.UnequipItem0();
@@ -856,7 +862,12 @@ public class CharacterSheetManager : MonoBehaviour
         if(slot1Name != string.Empty && slot1Name != null && slot1Name != "None")
         {
             InventoryItem info = invManager.GetItemInfo(slot1Name);
-            EquipmentItem item = info.GetComponent<EquipmentItem>();
+            if(info == null)
+            {
+                // As in SetEquipmentImages, an item the inventory does not hold comes from its prefab.
+                info = Resources.Load<InventoryItem>("InventoryItems/Equipment/" + slot1Name);
+            }
+            EquipmentItem item = info == null ? null : info.GetComponent<EquipmentItem>();
 
             if(item == null)
             {

@@ -157,7 +157,10 @@ public class HealthComponent : MonoBehaviour
 
         if(m_isImmortal)
         {
-            m_eventResponder.TriggerEvent(GameEventTrigger.OnDamageIgnored, gameObject, damageDealtArgs);
+            if (m_eventResponder != null)
+            {
+                m_eventResponder.TriggerEvent(GameEventTrigger.OnDamageIgnored, gameObject, damageDealtArgs);
+            }
             return false;
         }
 
@@ -319,7 +322,10 @@ public class HealthComponent : MonoBehaviour
 
     public void ClearCombatText()
     {
-        Destroy(m_combatText.gameObject);
+        if (m_combatText != null)
+        {
+            Destroy(m_combatText.gameObject);
+        }
     }
 
     public void BoostDamageReductionPercent(float amount)

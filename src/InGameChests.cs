@@ -29,6 +29,7 @@ public class InGameChests : MonoBehaviour
         // Destroying the chest, including right away when already collected, also releases the
         // blocker.
         RemoveBlocker(null);
+        GameEventBroadcaster.StopListening( GameEventTrigger.OnDefeated, RemoveBlocker );
     }
 
     void RemoveBlocker(GameObject sender = null, GameEventArgs args = null)

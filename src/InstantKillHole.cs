@@ -57,8 +57,7 @@ public class InstantKillHole : MonoBehaviour
 		AudioManager.PlaySound(m_springActivateSound, 1.0f);
 		ActivateTrapVisual();
 
-		// Each kill adds another listener and none is removed here, so ResetTrap may run once per
-		// kill.
+		// The listener is removed again when the trap goes down or the trap is destroyed.
 		if (m_deathTrapType == TrapTypes.ResetOnPuckStopped)
 		{
 			GameEventBroadcaster.StartListening(GameEventTrigger.OnPucksStopped, ResetTrap);
@@ -101,6 +100,14 @@ public class InstantKillHole : MonoBehaviour
 	public void TrapDownFinishAnimate()
 	{
 		gameObject.GetComponent<Collider2D>().isTrigger = true;
+		m_trapIsUp = false;
+		m_waitingForAnimationEnd = false;
+	}
+
+	private void OnDestroy()
+	{
+		GameEventBroadcaster.StopListening(GameEventTrigger.OnPucksStopped, ResetTrap);
+		GameEventBroadcaster.StopListening(GameEventTrigger.OnTurnEnd, ResetTrap);
 	}
 
 	/// <summary>
@@ -112,10 +119,13 @@ public class InstantKillHole : MonoBehaviour
 		if (m_currentlyAnimating)
 		{
 			m_waitingForAnimationEnd = true;
+			return;
 		}
 
 		if (m_trapIsUp)
 		{
+			GameEventBroadcaster.StopListening(GameEventTrigger.OnPucksStopped, ResetTrap);
+			GameEventBroadcaster.StopListening(GameEventTrigger.OnTurnEnd, ResetTrap);
 			GetComponent<Animator>().CrossFade("DeathTrapDown", 0.1f );
 		}
 	}

@@ -106,11 +106,20 @@ public class InventoryItemDisplay : MonoBehaviour
         }
 
         // Add listener to inventory item
-        InventoryItem item = InventoryManager.Get().GetItemInfo("Gold");
+        InventoryItem item = m_item;
         if (item != null && m_automaticallyUpdateWithGameEventResponder)
         {
             GameEventResponder responder = item.GetComponent<GameEventResponder>();
             responder.StartListening(GameEventTrigger.OnItemValueChanged, UpdateItemAmountText);
+        }
+    }
+
+    private void OnDestroy()
+    {
+        // The item outlives its displays, so a destroyed display stops listening to it.
+        if (m_item != null)
+        {
+            m_item.GetComponent<GameEventResponder>().StopListening(GameEventTrigger.OnItemValueChanged, UpdateItemAmountText);
         }
     }
 
@@ -149,7 +158,6 @@ public class InventoryItemDisplay : MonoBehaviour
 
         int numShown = m_item.currentAmount;
 
-        // The TextMeshPro label is not handled on this path and falls through to the error.
         if (!m_tweenTextToValue)
         {
             // Update text without tweening
@@ -162,6 +170,11 @@ public class InventoryItemDisplay : MonoBehaviour
             else if (m_stmObject != null)
             {
                 m_stmObject.Text = numShown.ToString();
+                return;
+            }
+            else if (m_tmpObject != null)
+            {
+                m_tmpObject.text = numShown.ToString();
                 return;
             }
             else
@@ -181,6 +194,10 @@ public class InventoryItemDisplay : MonoBehaviour
             else if (m_stmObject != null)
             {
                 currentNum = int.Parse(m_stmObject.Text, NumberStyles.AllowThousands);
+            }
+            else if (m_tmpObject != null)
+            {
+                currentNum = int.Parse(m_tmpObject.text, NumberStyles.AllowThousands);
             }
             else
             {
@@ -230,6 +247,10 @@ public class InventoryItemDisplay : MonoBehaviour
         {
             m_stmObject.Text = m_currentValue.ToString("n0");
         }
+        else if (m_textMeshPro)
+        {
+            m_tmpObject.text = m_currentValue.ToString("n0");
+        }
         else
         {
             m_textObject.text = m_currentValue.ToString("n0");
@@ -243,6 +264,10 @@ public class InventoryItemDisplay : MonoBehaviour
             if (m_superTextMesh)
             {
                 m_stmObject.Text = m_targetValue.ToString("n0");
+            }
+            else if (m_textMeshPro)
+            {
+                m_tmpObject.text = m_targetValue.ToString("n0");
             }
             else
             {

@@ -31,8 +31,9 @@ public class PhysicsOverrideComponent : MonoBehaviour {
 			Utility.GetRequiredComponent(gameObject, ref m_character);
 		}
 		
-		// Copies the shared material so bounce changes affect only this collider.
-		m_material = Instantiate(m_collider.sharedMaterial);
+		// Copies the shared material so bounce changes affect only this collider; a collider
+		// without one gets a new material.
+		m_material = m_collider.sharedMaterial != null ? Instantiate(m_collider.sharedMaterial) : new PhysicsMaterial2D();
 		m_collider.sharedMaterial = m_material;
 
 		GameEventBroadcaster.StartListening(GameEventTrigger.OnStartTurn, OnStartTurn);

@@ -25,9 +25,9 @@ public class Room : MonoBehaviour
 
 		public void RandomiseReward()
 		{
-			// The int overload of Random.Range excludes maxAmount; with min equal to max, e.g. 50
-			// and 50, it returns 50.
-			m_amount = UnityEngine.Random.Range(minAmount, maxAmount);
+			// The int overload of Random.Range excludes its upper bound, so 1 is added to make
+			// maxAmount a possible reward; with min equal to max, e.g. 50 and 50, it returns 50.
+			m_amount = UnityEngine.Random.Range(minAmount, maxAmount + 1);
 		}
 	}
 

@@ -119,20 +119,21 @@ public class ShootProjectileDirect : MonoBehaviour
 
 	public static Vector2 IncreaseTargetDistance(Vector2 inputVector)
 	{
-		// Turns a unit direction into a point 100 units away to aim at.
+		// Turns a unit direction into an offset 100 units long; the shooter aims at its own
+		// position plus that offset.
 		return new Vector2(inputVector.x * 100f, inputVector.y * 100f);
 	}
 
 	private void FireProjectileRandomly()
 	{
 			float angle = Random.value * 360;
-			m_rangedAttack.Shoot(IncreaseTargetDistance(DegreeToVector2(angle)));
+			m_rangedAttack.Shoot((Vector2)transform.position + IncreaseTargetDistance(DegreeToVector2(angle)));
 	}
 
 	//FireInACircle
 	private void FireInACircle()
 	{
-		m_rangedAttack.Shoot(IncreaseTargetDistance(DegreeToVector2(m_activeAngle)));
+		m_rangedAttack.Shoot((Vector2)transform.position + IncreaseTargetDistance(DegreeToVector2(m_activeAngle)));
 		m_activeAngle += m_angleIncrease;
 	}
 	//FireShootAtTargets

@@ -114,6 +114,20 @@ public class GameEventTests : SceneTest
 
 		EngineHost.RunFrames(30);
 		Assert.Equal("13,345", label.text);
+
+		// A display of another item, on a TextMeshPro label, follows its own item.
+		var chestPrefab = EngineHost.MakePrefab("Chest");
+		var chestInfo = chestPrefab.AddComponent<InventoryItem>();
+		chestPrefab.AddComponent<GameEventResponder>();
+		EngineHost.RegisterResource("InventoryItems/Chest", chestPrefab);
+		inventory.GiveItem("Chest", 1);
+		var chestLabel = new GameObject("ChestLabel").AddComponent<TMPro.TextMeshProUGUI>();
+		var chestDisplay = new GameObject("ChestDisplay").AddComponent<InventoryItemDisplay>();
+		chestDisplay.m_itemPrefab = chestInfo;
+		chestDisplay.m_targetAmountText = chestLabel.gameObject;
+		EngineHost.RunFrame();
+		inventory.GiveItem("Chest", 1);
+		Assert.Equal("2", chestLabel.text);
 	}
 
 	[Fact]

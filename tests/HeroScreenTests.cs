@@ -255,6 +255,13 @@ public class HeroScreenTests : SceneTest
 		Train(knight, Upgrade.ActiveLevel, 10);
 		m_player.m_trainingSlots[0] = "Knight";
 		m_inventory.GiveItem("Gold", 250);
+		// The knight is at both ability caps and wears gear that the inventory does not hold.
+		knight.m_activeAbilityLevel = 6;
+		knight.m_passiveAbilityLevel = 6;
+		EquipmentItem blade = EngineHost.MakePrefab("Blade").AddComponent<EquipmentItem>();
+		blade.m_itemDamage = 4;
+		EngineHost.RegisterResource("InventoryItems/Equipment/Blade", blade.gameObject);
+		knight.m_equipmentSlot1 = "Blade";
 		CharacterSheetManager sheet = Sheet();
 		sheet.LoadCharacterSheet("Archer");
 
@@ -282,8 +289,11 @@ public class HeroScreenTests : SceneTest
 		Assert.Same(knight, sheet.activeCharacter);
 		EngineHost.RunFrame();
 		Assert.StartsWith("00:09:", Text(sheet.m_trainingTimeRemaining));
+		Assert.Equal("24", Text(sheet.m_currentStrength));
+		Assert.False(sheet.m_activeNextLevel.activeSelf);
 		sheet.LoadPreviousCharacter();
 		Assert.Same(archer, sheet.activeCharacter);
+		Assert.True(sheet.m_activeNextLevel.activeSelf && sheet.m_passiveNextLevel.activeSelf);
 
 		// The active ability costs 300 of the 250 gold; the level costs 200.
 		Tap(sheet.m_activeAbilityButton);

@@ -66,6 +66,8 @@ public class LevelPieceTests : SceneTest, System.IDisposable
 		HealthComponent victim = MakeCharacter(game.enemyPlayer);
 		MakeCharacter(game.enemyPlayer);
 		Collider2D victimCollider = victim.gameObject.AddComponent<CircleCollider2D>();
+		Collider2D secondCollider = MakeCharacter(game.enemyPlayer).gameObject.AddComponent<CircleCollider2D>();
+		Collider2D thirdCollider = MakeCharacter(game.enemyPlayer).gameObject.AddComponent<CircleCollider2D>();
 		var holeGo = new GameObject("Hole");
 		Collider2D trigger = holeGo.AddComponent<CircleCollider2D>();
 		trigger.isTrigger = true;
@@ -73,6 +75,7 @@ public class LevelPieceTests : SceneTest, System.IDisposable
 		var hole = holeGo.AddComponent<InstantKillHole>();
 		hole.m_deathTrapType = InstantKillHole.TrapTypes.ResetOnTurnEnd;
 		EngineHost.RunFrame();
+		int listening = GlobalListeners(GameEventTrigger.OnTurnEnd);
 
 		holeGo.SendMessage("OnTriggerStay2D", victimCollider);
 		EngineHost.RunFrame();
@@ -87,6 +90,22 @@ public class LevelPieceTests : SceneTest, System.IDisposable
 		Assert.Equal("DeathTrapDown", animator.currentState);
 		hole.TrapDownFinishAnimate();
 		Assert.True(trigger.isTrigger);
+		Assert.Equal(listening, GlobalListeners(GameEventTrigger.OnTurnEnd));
+
+		// A turn end during the up animation waits for it; the next kill then holds the trap up again.
+		holeGo.SendMessage("OnTriggerStay2D", secondCollider);
+		game.RegisterCheckForEndOfTurn();
+		EngineHost.RunFrame();
+		Assert.Equal("DeathTrapUp", animator.currentState);
+		hole.TrapUpFinishAnimate();
+		Assert.Equal("DeathTrapDown", animator.currentState);
+		hole.TrapDownFinishAnimate();
+		holeGo.SendMessage("OnTriggerStay2D", thirdCollider);
+		hole.TrapUpFinishAnimate();
+		Assert.Equal("DeathTrapWaiting", animator.currentState);
+		UnityEngine.Object.Destroy(holeGo);
+		EngineHost.RunFrame();
+		Assert.Equal(listening, GlobalListeners(GameEventTrigger.OnTurnEnd));
 	}
 
 	private static GameObject MakeSwitchAnimation(string state, bool hideParent)

@@ -108,6 +108,13 @@ public class RoomGameTests : SceneTest, System.IDisposable
 		Assert.Equal("-19", text.m_text.text);
 		EngineHost.RunFrames(60);
 		Assert.True(text == null);
+
+		// An immortal object without events ignores damage; a health with no damage text clears none.
+		HealthComponent rock = new GameObject("Rock").AddComponent<HealthComponent>();
+		rock.m_isImmortal = true;
+		EngineHost.RunFrame();
+		Assert.False(rock.Damage(5, null));
+		rock.ClearCombatText();
 	}
 
 	[Fact]
@@ -180,7 +187,12 @@ public class RoomGameTests : SceneTest, System.IDisposable
 		physics.m_offTurnMass = 8f;
 		physics.m_offTurnBounce = 0.1f;
 		physics.m_offTurnDrag = 6f;
+		var plain = new GameObject("NoMaterial");
+		plain.AddComponent<BoxCollider2D>();
+		plain.AddComponent<Rigidbody2D>();
+		plain.AddComponent<PhysicsOverrideComponent>().m_differentOffTurn = false;
 		EngineHost.RunFrame();
+		Assert.Equal(1f, plain.GetComponent<Collider2D>().sharedMaterial.bounciness);
 
 		PhysicsMaterial2D material = go.GetComponent<Collider2D>().sharedMaterial;
 		Assert.Equal((2f, 3f, 0.5f), (body.mass, body.drag, material.bounciness));
@@ -333,8 +345,10 @@ public class RoomGameTests : SceneTest, System.IDisposable
 		HealthComponent collected = MakeChest(3);
 		MakeChest(4);
 		HealthComponent hero = MakeCharacter(game.humanPlayer);
+		int listening = GlobalListeners(OnDefeated);
 		EngineHost.RunFrame();
 		Assert.True(collected == null);
+		Assert.Equal(listening + 1, GlobalListeners(OnDefeated));
 
 		hero.Kill();
 		Assert.Equal(Game.EResult.Defeat, game.result);

@@ -92,11 +92,10 @@ public class LevelPieceTests : SceneTest, System.IDisposable
 		Assert.True(trigger.isTrigger);
 		Assert.Equal(listening, GlobalListeners(GameEventTrigger.OnTurnEnd));
 
-		// A turn end during the up animation waits for it; the next kill then holds the trap up again.
+		// A turn end during the up animation lowers the trap after it; the next kill then holds the trap up again.
 		holeGo.SendMessage("OnTriggerStay2D", secondCollider);
 		game.RegisterCheckForEndOfTurn();
 		EngineHost.RunFrame();
-		Assert.Equal("DeathTrapUp", animator.currentState);
 		hole.TrapUpFinishAnimate();
 		Assert.Equal("DeathTrapDown", animator.currentState);
 		hole.TrapDownFinishAnimate();

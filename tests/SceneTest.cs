@@ -14,14 +14,18 @@ public abstract class SceneTest
 	protected SceneTest()
 	{
 		EngineHost.ClearScene();
-		var listeners = typeof(GameEventBroadcaster).GetField("s_listeners", BindingFlags.NonPublic | BindingFlags.Static);
-		((IDictionary)listeners.GetValue(null)).Clear();
+		GlobalEvents().Clear();
+	}
+
+	private static IDictionary GlobalEvents()
+	{
+		return (IDictionary)typeof(GameEventBroadcaster).GetField("s_listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 	}
 
 	/// <summary>How many listeners the global events hold for the trigger.</summary>
 	protected static int GlobalListeners(GameEventTrigger trigger)
 	{
-		var lists = (IDictionary)typeof(GameEventBroadcaster).GetField("s_listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		IDictionary lists = GlobalEvents();
 		FieldInfo calls = typeof(UnityEngine.Events.UnityEvent<GameObject, GameEventArgs>).GetField("m_calls", BindingFlags.NonPublic | BindingFlags.Instance);
 		return lists.Contains(trigger) ? ((ICollection)calls.GetValue(lists[trigger])).Count : 0;
 	}

@@ -84,10 +84,10 @@ public class PressurePlate : MonoBehaviour
 			m_objectsinTrigger.Add(collidedObject.gameObject);
 			// A collider disabled while on the plate sends no exit, so its OnColliderDisable event
 			// is used as the exit instead.
-			var github = collidedObject.GetComponent<GameEventResponder>();
-			if (github != null)
+			var responder = collidedObject.GetComponent<GameEventResponder>();
+			if (responder != null)
 			{
-				github.StartListening(GameEventTrigger.OnColliderDisable, OnTriggerExit2DGameEventTrigger);
+				responder.StartListening(GameEventTrigger.OnColliderDisable, OnTriggerExit2DGameEventTrigger);
 
 			}
 		}
@@ -104,10 +104,10 @@ public class PressurePlate : MonoBehaviour
 	private void OnTriggerExit2DGameEventTrigger(GameObject sender, GameEventArgs args)
 	{
 		var collidedObject = sender.GetComponent<Collider2D>();
-		var github = sender.GetComponent<GameEventResponder>();
-		if (collidedObject != null && github != null)
+		var responder = sender.GetComponent<GameEventResponder>();
+		if (collidedObject != null && responder != null)
 		{
-			github.StopListening(GameEventTrigger.OnColliderDisable, OnTriggerExit2DGameEventTrigger);
+			responder.StopListening(GameEventTrigger.OnColliderDisable, OnTriggerExit2DGameEventTrigger);
 			OnTriggerExit2D(collidedObject);
 		}
 	}
@@ -120,10 +120,10 @@ public class PressurePlate : MonoBehaviour
 			return;
 		}
 
-		var github = collidedObject.GetComponent<GameEventResponder>();
-		if (github != null)
+		var responder = collidedObject.GetComponent<GameEventResponder>();
+		if (responder != null)
 		{
-			github.StopListening(GameEventTrigger.OnColliderDisable, OnTriggerExit2DGameEventTrigger);
+			responder.StopListening(GameEventTrigger.OnColliderDisable, OnTriggerExit2DGameEventTrigger);
 		}
 
 		// OneShot plates never rise or drop occupants on exit.

@@ -81,23 +81,23 @@ public class RoomLoader : MonoBehaviour
 
     public void LoadCurrentRoom()
     {
-        int r = PlayerInfo.Get().currentRoom;
-        InventoryManager i = InventoryManager.Get();
-        List<HeroItem> heros = i.GetAllItemsOfType<HeroItem>();
-        int j = 0;
+        int currentRoom = PlayerInfo.Get().currentRoom;
+        InventoryManager inventoryManager = InventoryManager.Get();
+        List<HeroItem> heros = inventoryManager.GetAllItemsOfType<HeroItem>();
+        int ownedHeroCount = 0;
 
-        foreach (var h in heros)
+        foreach (var hero in heros)
         {
-            j += h.currentAmount;
+            ownedHeroCount += hero.currentAmount;
         }
 
-        if (r + 1 < numberOfTutorialLevels || j <= 4)
+        if (currentRoom + 1 < numberOfTutorialLevels || ownedHeroCount <= 4)
         {
-            if (r + 1 < numberOfTutorialLevels)
+            if (currentRoom + 1 < numberOfTutorialLevels)
             {
                 SetPartyToDefault();
             }
-            LoadRoom(r);
+            LoadRoom(currentRoom);
         }
         else {
             Debug.Log("Loading Scene: " + "PartySelect");
@@ -106,13 +106,13 @@ public class RoomLoader : MonoBehaviour
     }
 
     private void SetPartyToDefault(){
-		HeroParty p = PlayerInfo.Get().GetComponent<HeroParty>();
-		HeroParty h = GetComponent<HeroParty>();
+		HeroParty playerParty = PlayerInfo.Get().GetComponent<HeroParty>();
+		HeroParty defaultParty = GetComponent<HeroParty>();
 
-        p.SetHero(0, h.m_hero0);
-        p.SetHero(1, h.m_hero1);
-        p.SetHero(2, h.m_hero2);
-        p.SetHero(3, h.m_hero3);
+        playerParty.SetHero(0, defaultParty.m_hero0);
+        playerParty.SetHero(1, defaultParty.m_hero1);
+        playerParty.SetHero(2, defaultParty.m_hero2);
+        playerParty.SetHero(3, defaultParty.m_hero3);
     }
 
 	public void LoadRoom(int roomNumber = -1)

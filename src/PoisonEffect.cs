@@ -192,7 +192,7 @@ public class PoisonEffect : PermanentEffect
         // The listener is registered in OnApplyEffect and removed in OnRemoveEffect, so damage is
         // only dealt between those two calls.
         int damage = m_damage;
-        bool isTargetEnemy = false;
+        bool isCreatorEnemy = false;
 
         GameObject creator = null;
 
@@ -209,19 +209,17 @@ public class PoisonEffect : PermanentEffect
                 if (creator != null)
                 {
                     Character attackerCharacter = creator.GetComponent<Character>();
-                    // The name of this flag does not match what it holds. It is set when the
-                    // creator belongs to the enemy player, and in that case the damage is
-                    // room-scaled.
+                    // Poison from an enemy-owned creator is room-scaled.
                     if (attackerCharacter != null && attackerCharacter.owner == Game.Get().enemyPlayer)
                     {
-                        isTargetEnemy = true;
+                        isCreatorEnemy = true;
                     }
                 }
             }
 
 
         }
-        if (m_scaleDamageToRoom || isTargetEnemy)
+        if (m_scaleDamageToRoom || isCreatorEnemy)
         {
             damage = RoomBalanceController.Get().ScaleEnemyStat(m_damage);
         }

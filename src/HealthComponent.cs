@@ -431,8 +431,7 @@ public class HealthComponent : MonoBehaviour
     
     public bool IsFullHealth()
     {
-        bool immortal = true;
-        return (currentHealth >= m_maxHealth || m_isImmortal == immortal);
+        return (currentHealth >= m_maxHealth || m_isImmortal);
     }
 
     /// <summary>

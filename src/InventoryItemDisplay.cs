@@ -106,10 +106,9 @@ public class InventoryItemDisplay : MonoBehaviour
         }
 
         // Add listener to inventory item
-        InventoryItem item = m_item;
-        if (item != null && m_automaticallyUpdateWithGameEventResponder)
+        if (m_item != null && m_automaticallyUpdateWithGameEventResponder)
         {
-            GameEventResponder responder = item.GetComponent<GameEventResponder>();
+            GameEventResponder responder = m_item.GetComponent<GameEventResponder>();
             responder.StartListening(GameEventTrigger.OnItemValueChanged, UpdateItemAmountText);
         }
     }

@@ -133,8 +133,7 @@ public class MovementComponent : MonoBehaviour {
 	}
 	public bool IsStationary()
 	{
-		bool moving = true;
-		return m_wasMoving != moving;
+		return !m_wasMoving;
 	}
 
 	public void OnDeath(GameObject source, GameEventArgs args)

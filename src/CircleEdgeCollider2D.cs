@@ -35,7 +35,7 @@ public class CircleEdgeCollider2D : MonoBehaviour
 
         for (int i = 0; i <= NumPoints; i++)
         {
-            float angle = ((float)i / (float)NumPoints) * Mathf.PI * 2;
+            float angle = ((float)i / NumPoints) * Mathf.PI * 2;
 
             // Sin for x and cos for y starts the circle at the top and runs clockwise.
             points[i] = new Vector2(Mathf.Sin(angle), Mathf.Cos(angle)) * Radius;

@@ -114,7 +114,7 @@ public class HealthComponent : MonoBehaviour
     {
         // Divides by max health, so a max health of 0 gives NaN or infinity rather than a
         // fraction.
-        return ((float)m_currentHealth / (float)m_maxHealth);
+        return ((float)m_currentHealth / m_maxHealth);
     }
 
     public void GiveTemporaryImmunity()

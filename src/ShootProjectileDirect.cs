@@ -48,13 +48,13 @@ public class ShootProjectileDirect : MonoBehaviour
 	{
 		if (m_attachVisualAsChild == false)
 		{
-			m_chargeUpVisualObject = (GameObject)Instantiate(m_chargeUpVisual, transform.parent);
+			m_chargeUpVisualObject = Instantiate(m_chargeUpVisual, transform.parent);
 			m_chargeUpVisualObject.transform.localPosition = transform.localPosition;
 			m_waitingOnChargeUpVisual = true;
 		}
 		else
 		{
-			m_chargeUpVisualObject = (GameObject)Instantiate(m_chargeUpVisual, transform);
+			m_chargeUpVisualObject = Instantiate(m_chargeUpVisual, transform);
 
 			m_chargeUpVisualObject.transform.localPosition = Vector3.zero;
 			m_waitingOnChargeUpVisual = true;

@@ -100,9 +100,9 @@ public class CharacterSelectionManager : MonoBehaviour {
         Debug.Log("Updating Hero Information");
         // The panels from the previous build are removed first. Otherwise every refresh would add
         // a second set of cards under this transform.
-        foreach (Transform transform in transform) {
-            Debug.Log(transform.gameObject);
-            Destroy(transform.gameObject);
+        foreach (Transform child in transform) {
+            Debug.Log(child.gameObject);
+            Destroy(child.gameObject);
         }
 
         GetListOfHeroes();

@@ -107,8 +107,8 @@ public class MainMenuController : MonoBehaviour
         else
         {
             m_heroesReadyToTrain.SetActive(true);
-            SuperTextMesh m_heroesReadyTextMesh = m_heroesReadyToTrain.transform.GetChild(0).GetComponent<SuperTextMesh>();
-            m_heroesReadyTextMesh.Text = heroesReadyToLevel.ToString() + " " + GetLocalization.GetString("HEROES");
+            SuperTextMesh heroesReadyTextMesh = m_heroesReadyToTrain.transform.GetChild(0).GetComponent<SuperTextMesh>();
+            heroesReadyTextMesh.Text = heroesReadyToLevel.ToString() + " " + GetLocalization.GetString("HEROES");
         }
     }
 }

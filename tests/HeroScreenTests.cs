@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static RoomScene;
 using Upgrade = HeroItem.UpgradeType;
 
 /// <summary>
@@ -42,9 +43,9 @@ public class HeroScreenTests : SceneTest
 		m_training.m_slotViews = new TrainingManager.TrainingSlotView[3];
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject countDown = Part(menu, "CountDown");
+			GameObject countDown = Child(menu, "CountDown");
 			countDown.AddComponent<TextMeshProUGUI>();
-			m_training.m_slotViews[i] = new TrainingManager.TrainingSlotView { m_portrait = Part(menu, "Portrait").AddComponent<Image>(), m_countDown = countDown.AddComponent<CountDownToFinishTraining>() };
+			m_training.m_slotViews[i] = new TrainingManager.TrainingSlotView { m_portrait = Child(menu, "Portrait").AddComponent<Image>(), m_countDown = countDown.AddComponent<CountDownToFinishTraining>() };
 		}
 
 		GameObject notification = EngineHost.MakePrefab("LevelUp");
@@ -54,13 +55,6 @@ public class HeroScreenTests : SceneTest
 		m_spawner.m_levelUpNotificationPrefab = notification;
 		m_spawner.m_trainingManager = m_training;
 		m_training.m_levelUpNotificationSpawner = m_spawner;
-	}
-
-	static GameObject Part(GameObject parent, string name)
-	{
-		GameObject part = new GameObject(name);
-		part.transform.SetParent(parent.transform);
-		return part;
 	}
 
 	/// <summary>Gives each unset view field a child: for a GameObject, with a text, image, button and animator.</summary>
@@ -73,7 +67,7 @@ public class HeroScreenTests : SceneTest
 			{
 				continue;
 			}
-			GameObject part = Part(script.gameObject, field.Name);
+			GameObject part = Child(script.gameObject, field.Name);
 			if (isComponent)
 			{
 				field.SetValue(script, part.AddComponent(field.FieldType));
@@ -136,7 +130,7 @@ public class HeroScreenTests : SceneTest
 	/// <summary>The sheet sits two levels down, as the insufficient-gold notice goes to its grandparent.</summary>
 	CharacterSheetManager Sheet()
 	{
-		GameObject sheetObject = Part(Part(new GameObject("Canvas"), "SheetPanel"), "Sheet");
+		GameObject sheetObject = Child(Child(new GameObject("Canvas"), "SheetPanel"), "Sheet");
 		sheetObject.SetActive(false);
 		CharacterSheetManager sheet = sheetObject.AddComponent<CharacterSheetManager>();
 		sheet.m_trainingManager = m_training;
@@ -146,7 +140,7 @@ public class HeroScreenTests : SceneTest
 		Fill(sheet);
 		for (int i = 0; i < 6; i++)
 		{
-			Part(i < 3 ? sheet.m_item0 : sheet.m_item1, "Icon").AddComponent<Image>();
+			Child(i < 3 ? sheet.m_item0 : sheet.m_item1, "Icon").AddComponent<Image>();
 		}
 		sheet.m_trainingTimeRemaining.AddComponent<CountDownToFinishTraining>();
 		sheet.m_upgradeLog.AddComponent<UpgradeLogManager>();
@@ -158,8 +152,8 @@ public class HeroScreenTests : SceneTest
 	{
 		GameObject card = EngineHost.MakePrefab("Card");
 		card.AddComponent<Button>();
-		Part(card, "Portrait").AddComponent<Image>();
-		Part(card, "CardGradient").AddComponent<Image>();
+		Child(card, "Portrait").AddComponent<Image>();
+		Child(card, "CardGradient").AddComponent<Image>();
 		CharacterSelectPanel panel = card.AddComponent<CharacterSelectPanel>();
 		Fill(panel);
 		panel.inTrainingButton.AddComponent<CountDownToFinishTraining>();

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static RoomScene;
 
 /// <summary>
 /// The inventory, the player's info and party, and the balance tables, as the menus and rooms use them.
@@ -30,13 +31,6 @@ public class InventoryAndProgressTests : SceneTest
 		prefab.AddComponent<GameEventResponder>();
 		EngineHost.RegisterResource(path, prefab);
 		return prefab.AddComponent<T>();
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		return child;
 	}
 
 	/// <summary>A hero prefab with a Character, a HealthComponent of 10 and three levels of active and passive abilities.</summary>

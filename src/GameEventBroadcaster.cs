@@ -12,22 +12,12 @@ public static class GameEventBroadcaster
 
 	public static void StartListening(GameEventTrigger trigger, UnityAction<GameObject, GameEventArgs> listener)
 	{
-		GameEvent listeners;
-		if (!s_listeners.TryGetValue(trigger, out listeners))
-		{
-			listeners = new GameEvent();
-			s_listeners.Add(trigger, listeners);
-		}
-		listeners.AddListener(listener);
+		AddListener(s_listeners, trigger, listener);
 	}
 
 	public static void StopListening(GameEventTrigger trigger, UnityAction<GameObject, GameEventArgs> listener)
 	{
-		GameEvent listeners;
-		if (s_listeners.TryGetValue(trigger, out listeners))
-		{
-			listeners.RemoveListener(listener);
-		}
+		RemoveListener(s_listeners, trigger, listener);
 	}
 
 	/// <summary>
@@ -36,8 +26,35 @@ public static class GameEventBroadcaster
 	/// </summary>
 	public static void Broadcast(GameEventTrigger trigger, GameObject sender, GameEventArgs args = null)
 	{
+		Invoke(s_listeners, trigger, sender, args);
+	}
+
+	// A table of events by trigger; the global one here and each GameEventResponder's own.
+
+	internal static void AddListener(Dictionary<GameEventTrigger, GameEvent> table, GameEventTrigger trigger, UnityAction<GameObject, GameEventArgs> listener)
+	{
 		GameEvent listeners;
-		if (s_listeners.TryGetValue(trigger, out listeners))
+		if (!table.TryGetValue(trigger, out listeners))
+		{
+			listeners = new GameEvent();
+			table.Add(trigger, listeners);
+		}
+		listeners.AddListener(listener);
+	}
+
+	internal static void RemoveListener(Dictionary<GameEventTrigger, GameEvent> table, GameEventTrigger trigger, UnityAction<GameObject, GameEventArgs> listener)
+	{
+		GameEvent listeners;
+		if (table.TryGetValue(trigger, out listeners))
+		{
+			listeners.RemoveListener(listener);
+		}
+	}
+
+	internal static void Invoke(Dictionary<GameEventTrigger, GameEvent> table, GameEventTrigger trigger, GameObject sender, GameEventArgs args)
+	{
+		GameEvent listeners;
+		if (table.TryGetValue(trigger, out listeners))
 		{
 			listeners.Invoke(sender, args);
 		}

@@ -11,22 +11,12 @@ public class GameEventResponder : MonoBehaviour
 
 	public void StartListening(GameEventTrigger trigger, UnityAction<GameObject, GameEventArgs> listener)
 	{
-		GameEvent listeners;
-		if (!m_listeners.TryGetValue(trigger, out listeners))
-		{
-			listeners = new GameEvent();
-			m_listeners.Add(trigger, listeners);
-		}
-		listeners.AddListener(listener);
+		GameEventBroadcaster.AddListener(m_listeners, trigger, listener);
 	}
 
 	public void StopListening(GameEventTrigger trigger, UnityAction<GameObject, GameEventArgs> listener)
 	{
-		GameEvent listeners;
-		if (m_listeners.TryGetValue(trigger, out listeners))
-		{
-			listeners.RemoveListener(listener);
-		}
+		GameEventBroadcaster.RemoveListener(m_listeners, trigger, listener);
 	}
 
 	/// <summary>
@@ -34,11 +24,7 @@ public class GameEventResponder : MonoBehaviour
 	/// </summary>
 	public void TriggerEvent(GameEventTrigger trigger, GameObject sender, GameEventArgs args = null)
 	{
-		GameEvent listeners;
-		if (m_listeners.TryGetValue(trigger, out listeners))
-		{
-			listeners.Invoke(sender, args);
-		}
+		GameEventBroadcaster.Invoke(m_listeners, trigger, sender, args);
 		GameEventBroadcaster.Broadcast(trigger, sender, args);
 	}
 
